@@ -1,0 +1,34 @@
+using UnityEngine;
+using Seltemex.JumpJetRex;
+using Seltemex.Libs;
+
+
+
+/// <summary>
+/// Shown when all players are dead. Offers a full level restart or a return to the checkpoint.
+/// </summary>
+public class RestartPromptScript : GuiBehavior {
+	
+	public SimpleTouchControl restartButton;
+	public SimpleTouchControl checkpointButton;
+	
+	
+
+	void OnEnable(){
+		// Handlers are added on each enable and never removed, so every enable adds another one.
+		restartButton.TouchEnded += OnRestartClicked;
+		checkpointButton.TouchEnded += OnCheckpointClicked;
+	}
+	
+	void OnCheckpointClicked () {
+		GameManager.instance.OnPlayerDeathAnimationCompleted(null);
+	}
+	
+	void OnRestartClicked () {
+		GameManager.instance.api.RestartLevel();
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using Seltemex.Sound;
+using UnityEngine;
+using Seltemex.JumpJetRex;
+
+namespace Seltemex.JumpJetRex {
+  public class RexputerScript : GameBehavior {
+    public tk2dTextMesh timeText;
+    public tk2dTextMesh starText;
+
+    void Start() {
+      var num = AppManager.CurrentSave.NumStarsCollected();
+      // Pads to two digits, for example 7 becomes "07"; values of 100 or more keep all their
+      // digits.
+      starText.text = ((num < 10) ? "0" : string.Empty) + num;
+    }
+
+    void Update() {
+      var totalTimeInGame = AppManager.CurrentSave.TotalTimeInGame;
+      // Seconds become milliseconds, and the truncation to int drops fractions and limits the
+      // value to about 24 days.
+      var t = new TimeSpan(0, 0, 0, 0, (int)(totalTimeInGame * 1000));
+      // Formatting as a DateTime wraps at 24 hours, so 25 hours shows as 01:00:00.
+      timeText.text = new DateTime(t.Ticks).ToString("HH:mm:ss");
+    }
+  }
+}
