@@ -33,8 +33,8 @@ public class DeviceUtils {
 			return Dpi * .55f;
 		} }
 	public static void Init() {
-		CheckDpi();
 		CheckType();
+		CheckDpi();
 		CheckSize();
 	}
 

@@ -19,7 +19,7 @@ public class PDoorScript : GameBehavior {
         // After opening the save is no longer polled.
         if (isOpen) return;
 
-        SaveData data = AppManager.CurrentSave;
+        GameSaveApi data = AppManager.CurrentSave;
         // Polling the save each frame also opens the door when the switch was pressed earlier or
         // elsewhere in the level.
         if (data.IsPSwitchActivated(GameManager.LevelData)) {

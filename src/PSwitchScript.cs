@@ -51,7 +51,7 @@ public class PSwitchScript : GameBehavior {
         // Restores the pressed look when the save already holds this level's switch.
         if (isActive || GameManager == null) return;
 
-        SaveData data = AppManager.CurrentSave;
+        GameSaveApi data = AppManager.CurrentSave;
         if (data.IsPSwitchActivated(GameManager.LevelData)) {
             Activate();
         }

@@ -122,7 +122,7 @@ public class PvPGameManager : GameBehavior
 	{	
 		// The round is counted before anything else, so the first round of a match is 1.
 		currentRound++;
-		AppManager.gameType = mode == "Race" ? GameType.RACE : GameType.PVP;
+		AppManager.gameType = mode == "Race" ? GameType.Racing : GameType.PvP;
 		AppManager.VerifyCurrentSave();
 
 		// With fewer than two sources, bots are added so a match can still run.

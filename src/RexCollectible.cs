@@ -70,7 +70,7 @@ public class RexCollectible : GameBehavior {
   }
 
   IEnumerator _Collect() {
-    Sounds.PauseMusic();
+    Sounds.PauseMusic(true);
     Sounds.Play(Sounds.Music_Treasure);
 
     // Outside RexsRoom the item is recorded as soon as the box opens; the close callback records

@@ -55,13 +55,13 @@ public class SaveDoorScript : GameBehavior {
 
   void OnNewGamePressed() {
     warpDoor.activePlayer.api.Disable(true);
-    var gui = AppManager.Gui.ShowNGUI<NGUI_GameModeChooserGui>(fadeBg: true, disablePlayers: true);
+    var gui = AppManager.Gui.ShowNGUI<NGUI_GameModeChooserGui>(true, true);
     gui.closed = () => warpDoor.activePlayer.api.Disable(false);
     gui.confirmed = (mode) => ShowDifficultyChooser(mode);
   }
 
   void ShowDifficultyChooser(GameModes mode) {
-    var chooser = AppManager.Gui.ShowNGUI<NGUI_GameDifficultyChooser>(fadeBg:true, disablePlayers:true);
+    var chooser = AppManager.Gui.ShowNGUI<NGUI_GameDifficultyChooser>(true, true);
     chooser.SetGameMode(mode);
     chooser.easyClicked = () => {
       AppManager.SaveData.NewGame(mode, index, GameDifficulty.Easy);

@@ -69,8 +69,10 @@ public class SaveFileManager {
 	/// </summary>
 	public static void Load(System.Action<SaveData> callback = null, float fakeDelay = 0) {
 		if(Application.platform == RuntimePlatform.PSP2) {
+			// Nothing is stored on PSP2 (see Save): the data in memory stays.
+			LoadComplete(callback, SaveData);
 		}
-		if(Application.platform == RuntimePlatform.PS4) {
+		else if(Application.platform == RuntimePlatform.PS4) {
 			Debug.Log("Loading PS4...");
 			ps4Saves.Load_Autosave((bytes) => {
 				if(bytes != null ) {

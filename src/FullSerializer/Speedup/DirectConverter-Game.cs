@@ -422,23 +422,26 @@ namespace FullSerializer.Speedup {
 
 namespace FullSerializer.Speedup {
   /// <summary>
-  /// KeyMaps has no members written or read here, so it round-trips as an empty object.
+  /// KeyMaps is stored as its list of bound keys, two per action.
   /// </summary>
   public class Seltemex_JumpJetRex_KeyMaps_DirectConverter : fsDirectConverter<Seltemex.JumpJetRex.KeyMaps> {
     protected override fsResult DoSerialize(Seltemex.JumpJetRex.KeyMaps model, Dictionary<string, fsData> serialized) {
       fsResult result = fsResult.Success;
 
+      result += this.SerializeMember<UnityEngine.KeyCode[]>(serialized, "keys", model.keys);
 
       return result;
     }
 
     /// <summary>
-    /// With no keys read, the result comes only from CreateInstance, which means whatever the
-    /// KeyMaps constructor sets.
+    /// Bindings missing from the stored list keep the defaults the KeyMaps constructor sets.
     /// </summary>
     protected override fsResult DoDeserialize(Dictionary<string, fsData> data, ref Seltemex.JumpJetRex.KeyMaps model) {
       fsResult result = fsResult.Success;
 
+      { UnityEngine.KeyCode[] t = model.keys;
+      result += this.DeserializeMember<UnityEngine.KeyCode[]>(data, "keys", out t);
+      model.keys = t; }
 
       return result;      
     }      

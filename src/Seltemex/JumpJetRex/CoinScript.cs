@@ -107,6 +107,9 @@ namespace Seltemex.JumpJetRex
       sparkle.PlayFromFrame(0);
       sparkle.AnimationCompleted += OnSparkleCompleted;
 
+      //Un-register this coin with the CoinManager so our CoinManager.AllCoinsCollected value stays updated.
+      CoinManager.UnregisterCoin(this);
+
       if (GameManager)
       {
         GameManager.api.CollectCoin(1);
@@ -122,9 +125,6 @@ namespace Seltemex.JumpJetRex
       }
 
       Dispatch(collected, activePlayer);
-
-      //Un-register this coin with the CoinManager so our CoinManager.AllCoinsCollected value stays updated.
-      CoinManager.UnregisterCoin(this);
 
       Sounds.Play(Sounds.Fx_CoinGold);
 

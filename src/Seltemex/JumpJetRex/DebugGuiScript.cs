@@ -260,7 +260,7 @@ namespace Seltemex.JumpJetRex {
 			else {
 				// Adds 15 fake level stars on easy, 22 otherwise, or 7 in single-star mode. Random
 				// names in 0..998 can collide, so fewer distinct levels may gain a star.
-				int count = AppManager.CurrentSave.Difficulty == Difficulty.easy ? 15 : 22;
+				int count = AppManager.CurrentSave.Difficulty == GameDifficulty.Easy ? 15 : 22;
 				if(AppManager.CurrentSave.SingleStarMode) count = 7;
 				
 				while(count-- > 0) {

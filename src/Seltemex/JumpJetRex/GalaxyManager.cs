@@ -134,7 +134,7 @@ namespace Seltemex.JumpJetRex
             }
 
             // Check for at least 1 level w/ all items
-            if (numLevelsWithAllItems > 0 && numLevelsWithAllItems < 3)
+            if (numLevelsWithAllItems > 0)
             {
                 Achievements.Submit(Achievements.Type.fedrex);
             }
@@ -167,7 +167,7 @@ namespace Seltemex.JumpJetRex
             }
 
             // Check for at least 1 mastered level
-            if (numMasteredLevels > 0 && numMasteredLevels < 3)
+            if (numMasteredLevels > 0)
             {
                 Achievements.Submit(Achievements.Type.masterone);
             }
@@ -435,7 +435,7 @@ namespace Seltemex.JumpJetRex
                 return;
 
             var nguiScreen = AppManager.Gui.ShowNGUI<NGUI_HighscoreScript>(true, true);
-            nguiScreen.SetLevel(level, showPostedMarker: false);
+            nguiScreen.SetLevel(level);
             nguiScreen.closed = () =>
             {
                 AppManager.Gui.ShowGalaxy(galaxyGui);
@@ -538,8 +538,8 @@ namespace Seltemex.JumpJetRex
 
                     // Get the ratio used for the specified difficulty
                     var ratio = 0.7f;
-                    // EaseIn lowers the share of reachable stars required from 70% to 60%.
-                    if (save.Difficulty == Difficulty.EaseIn)
+                    // Easy lowers the share of reachable stars required from 70% to 60%.
+                    if (save.Difficulty == GameDifficulty.Easy)
                     {
                         ratio = 0.6f;
                     }

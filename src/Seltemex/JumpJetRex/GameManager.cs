@@ -149,7 +149,7 @@ namespace Seltemex.JumpJetRex
 				// In single-player the first Rex gets no input device.
 				AppManager.Players.Player1.InputSource.Device = null;
 			} else if (IsCoop) {
-				AppManager.Camera.CoopMode();
+				AppManager.Camera.CoopMode(true);
 				AppManager.Players.InstantiateAll();
 			}
 			AppManager.Players.Update();
@@ -273,10 +273,6 @@ namespace Seltemex.JumpJetRex
 					activeGhostRuns.Clear();
 				}
 			}
-			foreach (GhostRideData g in activeGhostRuns) {
-				api.StartGhostRun(g);
-			}
-
 			// Preload Ghosts
 			if (autoLoadGhost && selectedGhosts.Count == 0) {
 				Logger.Log("Loading Ghost: " + LevelData.SceneName + ", " + AppManager.CurrentSave.Difficulty);

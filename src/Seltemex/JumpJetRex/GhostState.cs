@@ -13,8 +13,8 @@ namespace Seltemex.JumpJetRex
         /// </summary>
         public float posX;
         public float posY;
-        public float hzBoost;
-        public float vtBoost;
+        public int hzBoost;
+        public int vtBoost;
         public float rotZ;
         public float clockTime;
         /// <summary>
@@ -23,7 +23,8 @@ namespace Seltemex.JumpJetRex
         public string animation;
         public bool blockPlayback;
         public bool isFacingRight;
-        public PlayerState stateType;
-        public PlayerControllerInputState inputState;
+        public bool isAlive;
+        public PlayerStateType stateType;
+        public PlayerInputState inputState;
     }
 }

@@ -10,7 +10,6 @@ namespace Seltemex.JumpJetRex
     /// </summary>
     public class KeyboardAndMouseProfile : CustomInputDeviceProfile
     {
-        public static string Name = "Keyboard/Mouse";
         public KeyboardAndMouseProfile()
         {
             Name = "Keyboard/Mouse";

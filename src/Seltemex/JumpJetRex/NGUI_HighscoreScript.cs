@@ -223,7 +223,7 @@ namespace Seltemex.JumpJetRex
 			currentLevel = level;
 			levelTitle.text = level.name;
 			// Waits in real time, so this still runs while the game is paused at time scale zero.
-			yield return StartCoroutine(CoroutineHelper.WaitForActualSeconds(.1f));
+			yield return StartCoroutine(CoroutineUtils.WaitForRealSeconds(.1f));
 			Highscores.GetScores(level.name, type, rowStart, rowEnd, null, entries => {
 				if (entries == null || entries.Count == 0) {
 					noScoresFound.gameObject.SetActive(true);

@@ -46,7 +46,7 @@ namespace Seltemex.JumpJetRex
 			// Counts down from 10 to 0, one real-time second per step.
 			for (int i = 11; i-- > 0;) {
 				countdownText.text = Language.Get("REVERTING IN", countdownText)+i;
-				yield return StartCoroutine(CoroutineHelper.WaitForActualSeconds(1f));
+				yield return StartCoroutine(CoroutineUtils.WaitForRealSeconds(1f));
 			}
 			Close(false);
 		}

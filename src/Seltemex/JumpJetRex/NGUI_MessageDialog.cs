@@ -50,7 +50,7 @@ namespace Seltemex.JumpJetRex
 
 		private IEnumerator _Timeout(float delay)
 		{
-			yield return StartCoroutine(CoroutineHelper.WaitForActualSeconds(delay));
+			yield return StartCoroutine(CoroutineUtils.WaitForRealSeconds(delay));
 			OnCancelPressed();
 		}
 

@@ -45,7 +45,7 @@ namespace Seltemex.JumpJetRex
         IEnumerator _ShowContinue()
         {
             // Keeps the continue button hidden for a two second pause first.
-            yield return StartCoroutine(CoroutineHelper.WaitForActualSeconds(2.0f));
+            yield return StartCoroutine(CoroutineUtils.WaitForRealSeconds(2.0f));
 
             float alpha = 0;
             continueButton.gameObject.SetActive(true);

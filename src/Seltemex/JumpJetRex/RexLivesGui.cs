@@ -35,7 +35,7 @@ namespace Seltemex.JumpJetRex
 	
 		private void EnableIcon(Transform icon, bool value){
 			// The child text is shown when the life is not available.
-			icon.GetComponentInChildren<TMPro.TextMeshPro>(true, icon.gameObject).gameObject.SetActive(!value);
+			icon.GetComponentInChildren<TMPro.TextMeshPro>(true).gameObject.SetActive(!value);
 		}
 	
 		void Start () {

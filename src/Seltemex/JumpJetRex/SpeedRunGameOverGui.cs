@@ -58,7 +58,7 @@ namespace Seltemex.JumpJetRex
 
         IEnumerator _ShowContinue()
         {
-            yield return StartCoroutine(CoroutineHelper.WaitForActualSeconds(2.0f));
+            yield return StartCoroutine(CoroutineUtils.WaitForRealSeconds(2.0f));
 
             float alpha = 0;
             continueButton.gameObject.SetActive(true);

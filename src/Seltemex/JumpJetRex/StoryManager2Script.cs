@@ -66,6 +66,8 @@ public class StoryManager2Script : GameBehavior {
 
 
 	IEnumerator _ExitScene() {
+		// The title sends players without this flag to this story.
+		AppManager.CurrentSave.HasCompletedStory1 = true;
 		AppManager.Save();
 		AppManager.ScreenFader.FadeToBlack(1, null);
 		yield return new WaitForSeconds(1);

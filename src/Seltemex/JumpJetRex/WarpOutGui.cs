@@ -6,7 +6,6 @@ using PlayerPrefs = NorseCore.LoadSave;
 using tk2dRuntime.TileMap;
 using TMPro;
 using Point = Seltemex.JumpJetRex.TreePoint;
-using Facing = Seltemex.JumpJetRex.Player.PlayerScript.Facing;
 using Anim = Seltemex.JumpJetRex.SpriteAnims.Player;
 using Seltemex.Libs;
 

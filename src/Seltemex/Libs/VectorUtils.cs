@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace Seltemex.Libs {
-	public class VectorUtils : MonoBehaviour {
+	public static class VectorUtils {
 		/// <summary>
 		/// transform.position returns a copy, so the change has to be assigned back.
 		/// </summary>
@@ -32,7 +32,7 @@ namespace Seltemex.Libs {
 		/// <summary>
 		/// Mirrors horizontally and also forces z scale to 1.
 		/// </summary>
-		public static void FlipScaleX(Transform transform) {
+		public static void FlipScaleX(this Transform transform) {
 			var vec = transform.localScale;
 			vec.z = 1;
 			vec.x *= -1;
@@ -49,7 +49,7 @@ namespace Seltemex.Libs {
 		/// Rounds x and y to 1/precision. For example, with 100, 1.236 becomes 1.24. z is left as
 		/// it is.
 		/// </summary>
-		public static Vector3 SnapXY(Vector3 vec, float precision = 100) {
+		public static Vector3 SnapXY(this Vector3 vec, float precision = 100) {
 			vec = new Vector3(Mathf.Round(vec.x * precision) / precision, Mathf.Round(vec.y * precision) / precision, vec.z);
 			return vec;
 		}

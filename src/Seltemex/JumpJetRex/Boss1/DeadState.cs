@@ -16,7 +16,7 @@ namespace Seltemex.JumpJetRex.Boss1
         public override void Enter()
         {
             // Turns the corpse into a free-falling rigid body that can spin and is slowed by drag.
-            entity.DisableEngines(disabled: true);
+            entity.DisableEngines(true);
             entity.Explode();
             entity.Rigidbody.fixedAngle = false;
             entity.Rigidbody.gravityScale = 1f;

@@ -199,10 +199,10 @@ namespace Seltemex.JumpJetRex.Boss4 {
 			if (isDead) return;
 			isDead = true;
 			Seltemex.Libs.AppAnalytics.KillBoss(4);
-			Achievements.Submit(Seltemex.JumpJetRex.Achievements.Type.boss4);
+			Achievements.Submit(Achievements.Type.boss4);
 			// Quick-kill achievement when ClockTime is under 30 at death.
 			if (GameManager.ClockTime < 30) {
-				Achievements.Submit(Seltemex.JumpJetRex.Achievements.Type.quickshooting);
+				Achievements.Submit(Achievements.Type.quickshooting);
 			}
 			StartCoroutine(_Die());
 		}

@@ -98,7 +98,7 @@ namespace Seltemex.JumpJetRex.Player
 		{
 			// Passing false returns the player to Chillin, not to whatever state was active before
 			// disabling.
-			var state = value ? PlayerStateType.Disable : PlayerStateType.Chillin;
+			var state = value ? PlayerStateType.Disabled : PlayerStateType.Chillin;
 			SetState(state);
 	    }
 
@@ -1097,7 +1097,7 @@ namespace Seltemex.JumpJetRex.Player
             model.health = 1;
             if(AppManager.CurrentSave != null)
             {
-                if (AppManager.CurrentSave.Difficulty == Difficulty.Easy)
+                if (AppManager.CurrentSave.Difficulty == GameDifficulty.Easy)
                 {
                     model.health = 2;
                 }

@@ -25,7 +25,7 @@ namespace Seltemex.JumpJetRex.Player {
         }
 
         IEnumerator _WarpIn() {
-            yield return entity.StartCoroutine(CoroutineHelper.WaitForActualSeconds(spawnDelay));
+            yield return entity.StartCoroutine(CoroutineUtils.WaitForRealSeconds(spawnDelay));
             entity.api.SetVisible(true);
             Sounds.Play (Sounds.Fx_WarpIn);
 

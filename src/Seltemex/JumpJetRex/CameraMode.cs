@@ -1,0 +1,12 @@
+namespace Seltemex.JumpJetRex
+{
+	public enum CameraMode
+	{
+		Normal,
+		NormalWithEdges,
+		ScrollUp,
+		ScrollDown,
+		ScrollLeft,
+		ScrollRight
+	}
+}

@@ -1,0 +1,35 @@
+namespace Seltemex.JumpJetRex
+{
+	/// <summary>
+	/// One state of a FiniteStateMachine. The machine sets entity when the state is registered.
+	/// A locked state can't be left until isLocked is cleared.
+	/// </summary>
+	public abstract class FSMState<TEntity, TId>
+	{
+		protected TEntity entity;
+		public bool isLocked;
+
+		public abstract TId Id { get; }
+
+		internal void SetEntity(TEntity value)
+		{
+			entity = value;
+		}
+
+		public virtual void Enter()
+		{
+		}
+
+		public virtual void Exit()
+		{
+		}
+
+		public virtual void Update()
+		{
+		}
+
+		public virtual void FixedUpdate()
+		{
+		}
+	}
+}

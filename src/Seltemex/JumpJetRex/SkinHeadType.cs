@@ -1,0 +1,10 @@
+namespace Seltemex.JumpJetRex
+{
+	/// <summary>
+	/// The heads a player's skin can wear.
+	/// </summary>
+	public enum SkinHeadType
+	{
+		Rex
+	}
+}

@@ -1,0 +1,10 @@
+namespace Seltemex.Libs
+{
+	public enum Direction
+	{
+		Up,
+		Down,
+		Left,
+		Right
+	}
+}
