@@ -1,7 +1,7 @@
 namespace Seltemex.JumpJetRex.Player
 {
 	/// <summary>
-	/// Ids of the player's states; NULL means no state. Disable is another name for Disabled.
+	/// Ids of the player's states; NULL means no state.
 	/// </summary>
 	public enum PlayerStateType
 	{
@@ -14,7 +14,6 @@ namespace Seltemex.JumpJetRex.Player
 		Dead,
 		WalkingDead,
 		Disabled,
-		Disable = Disabled,
 		Chillin,
 		Stasis,
 		WarpIn,
