@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Seltemex.JumpJetRex;
+using UnityEngine;
+
+/// <summary>
+/// The host's part: builds the app object and the main menu as the app prefab and the scene
+/// would hold them, then runs one frame per line of standard input with the keys it names
+/// held (KeyCode names separated by spaces; an empty line holds none).
+/// </summary>
+static class Program
+{
+	const float SecondsAfterInput = 3;
+
+	static void Main()
+	{
+		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-example-save");
+		Directory.CreateDirectory(EngineHost.PersistentDataPath);
+
+		foreach (FieldInfo field in typeof(LevelNames).GetFields()) {
+			EngineHost.RegisterScene((string)field.GetValue(null), () => { });
+		}
+		EngineHost.RegisterScene(LevelNames.MainMenu, BuildMainMenu);
+
+		BuildApp();
+		Application.LoadLevel(LevelNames.MainMenu);
+		// The load takes place at the end of this frame: input starts on the title.
+		EngineHost.Step();
+
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
+			EngineHost.ReleaseAll();
+			foreach (string name in line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+				KeyCode key;
+				if (Enum.TryParse(name, out key)) {
+					EngineHost.Press(key);
+				} else {
+					Console.WriteLine("Unknown key: " + name);
+				}
+			}
+			EngineHost.Step();
+		}
+		EngineHost.ReleaseAll();
+		if (!EngineHost.QuitRequested) {
+			EngineHost.Run(SecondsAfterInput);
+		}
+		Console.WriteLine("Scene: " + Application.loadedLevelName);
+	}
+
+	/// <summary>
+	/// The app prefab: AppManager with its parts as children, and the game camera.
+	/// </summary>
+	static void BuildApp()
+	{
+		var app = new GameObject("App");
+		app.SetActive(false);
+
+		var gui = Child(app, "Gui").AddComponent<GuiManager>();
+		Child(gui.gameObject, "UI Root").AddComponent<UIRoot>();
+		gui.nguiAtlas = Child(gui.gameObject, "Atlas").AddComponent<UIAtlas>();
+		gui.underlay = Child(gui.gameObject, "Underlay");
+		gui.underlay.SetActive(false);
+		var pause = Child(gui.gameObject, "TitlePause");
+		pause.SetActive(false);
+		pause.AddComponent<UIPanel>();
+		var pauseScreen = pause.AddComponent<NGUI_TitlePause>();
+		pauseScreen.settingsButton = Child(pause, "Settings").AddComponent<UIButton>();
+		pauseScreen.quitDesktopButton = Child(pause, "Quit").AddComponent<UIButton>();
+		pauseScreen.backButton = Child(pause, "Back").AddComponent<UIButton>();
+
+		Child(app, "Players").AddComponent<PlayersManager>();
+		Child(app, "Palettes").AddComponent<PaletteManager>();
+		Child(app, "DebugOptions").AddComponent<DebugOptions>();
+		var fader = Child(app, "ScreenFader");
+		fader.AddComponent<tk2dSprite>();
+		fader.AddComponent<ScreenFader>();
+
+		var camera = Child(app, "Camera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<CameraScript>();
+		Child(camera, "PixelCamera").AddComponent<PixelPerfectCamera>();
+
+		app.AddComponent<AppManager>();
+		app.SetActive(true);
+	}
+
+	/// <summary>
+	/// The main menu scene: the title with its start button and animated logo.
+	/// </summary>
+	static void BuildMainMenu()
+	{
+		var title = new GameObject("Title");
+		title.SetActive(false);
+		var manager = title.AddComponent<TitleScreenManager>();
+		manager.startButton = Child(title, "StartButton").AddComponent<SimpleTouchControl>();
+		var logo = Child(title, "Logo");
+		logo.AddComponent<tk2dSprite>();
+		logo.AddComponent<tk2dSpriteAnimator>();
+		title.SetActive(true);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.SetParent(parent.transform);
+		return child;
+	}
+}
