@@ -67,7 +67,7 @@ public class BeholderChaseScript: GameBehavior {	//keep at mid level
             // Aims 0.7 units to the side of the player nearest the chaser, so it hovers beside the
             // player instead of on top.
             targetPos.x+=activeTarget.X > X ? -0.7f : 0.7f;
-			if(Mathf.Abs(Y-Pos.y)<0.5f && activeTarget.model.CanBeHit(null)){
+			if(Mathf.Abs(activeTarget.Y-Y)<0.5f && activeTarget.model.CanBeHit(null)){
 				beholder.Shoot();
 			}
 		}else{

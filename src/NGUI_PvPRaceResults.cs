@@ -70,7 +70,8 @@ public class NGUI_PvPRaceResults : GuiBehavior {
 		enableKeyListeners = false;
 		
 		AppManager.ScreenFader.FadeToBlack(0.5f, ()=>{
-			AppManager.Gui.ShowNGUI<NGUI_PvPRaceStandings>();
+			// Left unpaused: the standings wait on scaled time before taking keys.
+			AppManager.Gui.ShowNGUI<NGUI_PvPRaceStandings>(true, false);
 			AppManager.ScreenFader.FadeFromBlack(1);
 		});
 	}

@@ -97,7 +97,7 @@ public class NGUI_PvPRaceStandings : GuiBehavior {
 			// After round 4 the match ends on the game-over screen. Otherwise the next race loads.
 			if(PvPGameManager.currentRound == 4)
 			{
-				var gameOver = AppManager.Gui.ShowNGUI<NGUI_PvPGameOver>();
+				var gameOver = AppManager.Gui.ShowNGUI<NGUI_PvPGameOver>(true, false);
 				gameOver.ShowWinner(pvpManager);
 				AppManager.ScreenFader.FadeFromBlack(0.5f);	
 			}

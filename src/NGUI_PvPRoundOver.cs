@@ -30,6 +30,11 @@ public class NGUI_PvPRoundOver : GuiBehavior {
 	}
 	
 	public void OnQuitPressed() {
+		// Quitting ends the match, as the game-over screen and the pause menu do.
+		if(enableKeyListeners)
+		{
+			PvPGameManager.ResetMatch();
+		}
 		LoadLevel(LevelNames.MainMenu);
 	}
 	
@@ -77,6 +82,8 @@ public class NGUI_PvPRoundOver : GuiBehavior {
 		int highestScore = 0;
 		foreach(var source in AppManager.Players.sources)
 		{
+			// Departed players leave empty slots.
+			if(!source) continue;
 			highestScore = Mathf.Max(highestScore, PvPGameManager.GetMatchScore(source.Instance).value);
 		}
 		
@@ -85,6 +92,7 @@ public class NGUI_PvPRoundOver : GuiBehavior {
 		for(var i =0; i < AppManager.Players.sources.Count; i++)
 		{
 			var p = AppManager.Players.sources[i];
+			if(!p) continue;
 			var r = Clone(scoreRendererTemplate, true, null);
 			// Rows step down by 0.17 for each player index.
 			r.Pos+= new Vector3(0, -offset*i, 0);

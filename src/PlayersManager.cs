@@ -231,7 +231,7 @@ public class PlayersManager : MonoBehaviour
     {
         foreach (var source in sources)
         {
-            if (source.Instance == player)
+            if (source != null && source.Instance == player)
             {
                 return RemovePlayer(source);
             }
@@ -269,7 +269,7 @@ public class PlayersManager : MonoBehaviour
     {
         foreach (var source in sources)
         {
-            if (source.InputSource != null && source.InputSource.device == device)
+            if (source != null && source.InputSource != null && source.InputSource.device == device)
             {
                 return source;
             }
@@ -287,11 +287,11 @@ public class PlayersManager : MonoBehaviour
     public void ClearPlayers()
     {
         // The entries are set to null rather than removed, so the slot count stays the same.
-        sources.ForEach(p =>
+        for (int i = 0; i < sources.Count; i++)
         {
-            if(p)
-                RemovePlayer(p);
-        });
+            if (sources[i])
+                RemovePlayer(sources[i]);
+        }
     }
 
     internal PlayerScript InstantiateRex()
@@ -317,7 +317,8 @@ public class PlayersManager : MonoBehaviour
     {
         for (int i = 0; i < sources.Count; i++)
         {
-            sources[i].Instantiate();
+            if (sources[i])
+                sources[i].Instantiate();
         
         }
         UpdateInstances();
@@ -330,7 +331,7 @@ public class PlayersManager : MonoBehaviour
         pos.x -= spread  * ((sources.Count-1) * 0.5f);
        sources.ForEach(p =>
        {
-           if(p.Instance)
+           if(p && p.Instance)
             p.Instance.Pos = pos;
             // Empty or unspawned slots still take up a spacing step.
             pos.x += spread;
@@ -374,7 +375,7 @@ public class PlayersManager : MonoBehaviour
     {
         for (int i = 0; i < sources.Count; i++)
         {
-            if (sources[i].Instance && sources[i].Instance.model.CurrentState != PlayerStateType.WarpOut)
+            if (sources[i] && sources[i].Instance && sources[i].Instance.model.CurrentState != PlayerStateType.WarpOut)
             {
                 //only need to get one callback, remaining dudes just disappear.
                 sources[i].Instance.api.WarpOut(callback);

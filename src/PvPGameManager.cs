@@ -133,7 +133,8 @@ public class PvPGameManager : GameBehavior
 
 		AppManager.Players.InstantiateAll();
 
-		gamegui = AppManager.Gui.ShowNGUI<NGUI_PvPGameGui>();
+		// The HUD leaves the game running: the countdown and warp-ins run on scaled time.
+		gamegui = AppManager.Gui.ShowNGUI<NGUI_PvPGameGui>(false, false);
 		gamegui.Init(this, mode);
 
 		this.mode = mode;
@@ -183,6 +184,9 @@ public class PvPGameManager : GameBehavior
 		//Make sure each player has a score
 		foreach (var source in AppManager.Players.sources)
 		{
+			// Departed players leave empty slots.
+			if (!source)
+				continue;
 			if (!matchScores.ContainsKey(source))
 			{
 				matchScores.Add(source, new PvPScore());
@@ -311,7 +315,7 @@ public class PvPGameManager : GameBehavior
 				AppManager.Players.DisableInputs = false;
 				Sounds.PauseMusic(false);
 				AppManager.TimeScale = 1;
-				AppManager.Gui.ShowNGUI<NGUI_PvPGameGui>(false);
+				AppManager.Gui.ShowNGUI<NGUI_PvPGameGui>(false, false);
 			};
 		}
 		
@@ -393,14 +397,15 @@ public class PvPGameManager : GameBehavior
 
 			if (mode == "Race")
 			{
-				AppManager.Gui.ShowNGUI<NGUI_PvPRaceResults>();
+				// Result screens leave time running: they wait on scaled time before taking keys.
+				AppManager.Gui.ShowNGUI<NGUI_PvPRaceResults>(true, false);
 			}
 			else
 			{
 				var matchWinner = GetMatchWinner();
 				if (matchWinner != null)
 				{
-					var gameOverGui = AppManager.Gui.ShowNGUI<NGUI_PvPGameOver>();
+					var gameOverGui = AppManager.Gui.ShowNGUI<NGUI_PvPGameOver>(true, false);
 					gameOverGui.ShowWinner(this);
 					// Match state is cleared once a winner is shown, so the next match starts from
 					// round 0.
@@ -408,7 +413,7 @@ public class PvPGameManager : GameBehavior
 				}
 				else
 				{
-					var roundOverGui = AppManager.Gui.ShowNGUI<NGUI_PvPRoundOver>();
+					var roundOverGui = AppManager.Gui.ShowNGUI<NGUI_PvPRoundOver>(true, false);
 					roundOverGui.ShowWinner(this);
 				}
 			}
@@ -513,10 +518,10 @@ public class PvPGameManager : GameBehavior
 
 	private void UpdateWarpScore(PlayerScript player)
 	{
-		// Warp platforms are matched to players by list position only when their counts agree.
-		if (spawnPoints.Count == players.Count)
+		// Warp platforms are matched to players by index, as in SpawnPlayer.
+		if (spawnPoints.Count > player.PlayerIndex)
 		{
-			var warp = spawnPoints[players.IndexOf(player)];
+			var warp = spawnPoints[player.PlayerIndex];
 			warp.SetScore(GetRoundScore(player).value, player.model.skin.MainColor);
 		}
 	}

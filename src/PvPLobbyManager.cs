@@ -41,6 +41,9 @@ public class PvPLobbyManager : MonoBehaviour
 
 		for (int i = 0; i < players.Count; i++)
 		{
+			// Departed players leave empty slots.
+			if (!players[i])
+				continue;
 			// Warp-in delays are staggered by 0.1 s per player.
 			players[i].Instance.api.WarpToPosition(warpPlatforms[i].WarpPos, 1 + 0.1f * i);
 			var skin = players[i].Instance.LoadSkin();

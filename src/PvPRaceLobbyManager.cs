@@ -58,6 +58,9 @@ public class PvPRaceLobbyManager : MonoBehaviour
 
 		for (int i = 0; i < players.Count; i++)
 		{
+			// Departed players leave empty slots.
+			if (!players[i])
+				continue;
 			players[i].Instance.api.WarpToPosition(warpPlatforms[i].WarpPos, 1 + 0.1f * i);
 			var skin = players[i].Instance.LoadSkin();
 			warpPlatforms[i].SetScore(PvPGameManager.GetMatchScore(players[i]).value, skin.MainColor);

@@ -47,11 +47,8 @@ public class PvPRaceTypes : GameBehavior
 		var output = new List<string>();
 		foreach (var scene in sceneNames)
 		{
-			var name = scene.ToString();
-			
-			// Takes the scene name from the asset's ToString text by cutting off the type suffix;
-			// if the suffix is missing, IndexOf returns -1 and Substring throws.
-			output.Add(name.Substring(0, name.IndexOf(" (UnityEngine.SceneAsset)")));
+			// The scene asset's name is the scene's name (its ToString adds the asset's type).
+			output.Add(scene.name);
 		}
 
 		return output;

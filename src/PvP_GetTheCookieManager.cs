@@ -57,8 +57,9 @@ public class PvP_GetTheCookieManager : GameBehavior {
             manager.AddPoints(player, points);
 
             foreach(CookieCoinScript cookie in cookies) {
-                // Respawn runs before Clear so every fed cookie is sent back into the level.
-                cookie.Respawn();
+                // Runs before Clear so every fed cookie is sent back into the level, after its
+                // cooldown.
+                cookie.DelayedRespawn();
             }
 
             cookies.Clear();

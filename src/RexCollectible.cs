@@ -100,7 +100,8 @@ public class RexCollectible : GameBehavior {
     // Text under the item starts transparent so it fades in with the item.
     ColorizeText(item.gameObject, Color.clear);
 
-    AppManager.Gui.ShowNGUI<NGUI_ItemFound>(false);
+    // Unpaused: the reveal below runs on scaled time (the clock is paused on its own).
+    AppManager.Gui.ShowNGUI<NGUI_ItemFound>(false, false);
     item.Alpha = 0;
     // Alpha rises by deltaTime per frame, so the fade-in takes about one second.
     while (item.Alpha < 1) {

@@ -40,6 +40,11 @@ namespace Steamworks
 		/// </summary>
 		public static readonly HashSet<ulong> Friends = new HashSet<ulong>();
 
+		/// <summary>
+		/// Whether the Steam client is up (SteamManager.Initialized); the host sets it false for a machine without Steam.
+		/// </summary>
+		public static bool Running = true;
+
 		static SteamHost()
 		{
 			EngineHost.Resetting += () => {
@@ -50,6 +55,7 @@ namespace Steamworks
 				Friends.Clear();
 				uploads = 0;
 				lastFileHandle = 0;
+				Running = true;
 			};
 		}
 

@@ -121,6 +121,26 @@ namespace UnityEngine {
 		}
 		#endregion
 
+		#region Mouse
+		// A click on the object (on its collider): OnMouseDown, then OnMouseUp, to its scripts.
+		public static void Click(GameObject go) {
+			SendMouse(go, "OnMouseDown");
+			SendMouse(go, "OnMouseUp");
+		}
+
+		static void SendMouse(GameObject go, string message) {
+			if (go == null || !go.activeInHierarchy) {
+				return;
+			}
+			foreach (Component c in go.m_Components.ToArray()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (!ReferenceEquals(mb, null) && !mb.m_Destroyed && mb.m_Awoken) {
+					World.Call(mb, MessageCache.Find(mb.GetType(), message));
+				}
+			}
+		}
+		#endregion
+
 		#region Contacts
 		public static void TriggerEnter(Collider2D a, Collider2D b) {
 			Contact(a, b, false, m => m.OnTriggerEnter2D, true);

@@ -104,6 +104,10 @@ public class AppManager : SingletonBehavior<AppManager> {
 		SaveDir = Application.persistentDataPath + "/";
 		SaveFileManager.Init(SaveDir + SaveFileName);
 		SaveFileManager.Load();
+		// The highscore lists mark the player's own rows by this id.
+		if (SteamManager.Initialized) {
+			SaveData.steamId = SteamManager.SteamId;
+		}
 
 		GameLevels = new GameLevelsData();
 		GameLevels.Load(Resources.Load<TextAsset>("LevelData"));
@@ -169,7 +173,10 @@ public class AppManager : SingletonBehavior<AppManager> {
 		if (settings.screenWidth > 0 && settings.screenHeight > 0) {
 			Screen.SetResolution(settings.screenWidth, settings.screenHeight, settings.isFullscreen);
 		} else {
+			// No resolution chosen yet: the screen keeps its own, which the settings menu then shows.
 			Screen.fullScreen = settings.isFullscreen;
+			settings.screenWidth = Screen.width;
+			settings.screenHeight = Screen.height;
 		}
 		if (save) {
 			Save();

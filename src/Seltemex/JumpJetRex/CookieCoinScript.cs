@@ -54,6 +54,11 @@ namespace Seltemex.JumpJetRex
     /// <summary>
     /// Respawns after respawnDelay seconds.
     /// </summary>
+    public void DelayedRespawn()
+    {
+      StartCoroutine(_DelayedRespawn());
+    }
+
     IEnumerator _DelayedRespawn()
     {
       yield return new WaitForSeconds(respawnDelay);

@@ -2,7 +2,7 @@ namespace Seltemex.JumpJetRex
 {
 	/// <summary>
 	/// One state of a FiniteStateMachine. The machine sets entity when the state is registered.
-	/// A locked state can't be left until isLocked is cleared.
+	/// isLocked marks a state that the owner's checks must not leave unless forced.
 	/// </summary>
 	public abstract class FSMState<TEntity, TId>
 	{

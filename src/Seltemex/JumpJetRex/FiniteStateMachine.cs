@@ -25,13 +25,13 @@ namespace Seltemex.JumpJetRex
 
 		/// <summary>
 		/// Exits the current state, makes the new one current, then enters it. Changing to the
-		/// current state exits and enters it again. Nothing happens while the current state is
-		/// locked. A state may change state again inside its Enter; the latest change wins.
+		/// current state exits and enters it again. A locked state is left too: the lock is for the
+		/// owner's own checks (PlayerApi.SetState), while direct changes such as the closet's
+		/// return to Normal must get through. A state may change state again inside its Enter;
+		/// the latest change wins.
 		/// </summary>
 		public void ChangeState(TId id)
 		{
-			if(CurrentState != null && CurrentState.isLocked) return;
-
 			var next = states[id];
 			if(CurrentState != null) CurrentState.Exit();
 			CurrentState = next;

@@ -331,7 +331,7 @@ namespace Seltemex.JumpJetRex
 				cameraScript.StopAutoScroll();
 			}
 			if (!isGameFinished && !clockPaused) {
-				ClockTime += UnityEngine.Time.deltaTime;
+				clockTime += UnityEngine.Time.deltaTime;
 				DeltaClockTime = UnityEngine.Time.deltaTime;
 			}
 			// totalTimeInGame stops growing once the game is completed, while totalTime always

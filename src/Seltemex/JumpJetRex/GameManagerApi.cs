@@ -210,8 +210,8 @@ namespace Seltemex.JumpJetRex
 
 		/// <summary>
 		/// Freezes the clock and ends the mission for the given player. A timed level stores the
-		/// time, saves a best run's ghost, posts the time, then shows the level-finish screen once
-		/// the players have warped out; any other level is left at once.
+		/// time, saves a best run's ghost, posts the time, then shows the level-finish screen; any
+		/// other level is left once the players have warped out.
 		/// </summary>
 		public void CompleteMission(PlayerScript player, object unused, bool isTimed)
 		{
@@ -251,13 +251,16 @@ namespace Seltemex.JumpJetRex
 				}
 			}
 
-			AppManager.Players.WarpOut(p => {
-				if (isTimed) {
-					AppManager.Gui.ShowScreen<WarpOutGui>();
-				} else {
+			// On a timed level the players rest while the level-finish screen is up; the game runs
+			// on, as its buttons warp them out before restarting or leaving.
+			if (isTimed) {
+				AppManager.Players.Chill();
+				AppManager.Gui.ShowScreen<WarpOutGui>(false, false);
+			} else {
+				AppManager.Players.WarpOut(p => {
 					ExitLevel(true, true);
-				}
-			});
+				});
+			}
 
 			manager.SaveGameStats();
 		}
@@ -316,7 +319,7 @@ namespace Seltemex.JumpJetRex
 			} else {
 				manager.isGamePaused = false;
 				if (screenBeforePause == GuiScreen.WarpOutGui) {
-					AppManager.Gui.ShowScreen<WarpOutGui>();
+					AppManager.Gui.ShowScreen<WarpOutGui>(false, false);
 				} else {
 					AppManager.Gui.ShowGameGui(manager.gameGui);
 				}

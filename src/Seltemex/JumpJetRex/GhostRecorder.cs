@@ -82,12 +82,9 @@ namespace Seltemex.JumpJetRex
 
             state.hzBoost = player.model.currentHzBoost;
             state.vtBoost = player.model.currentVtBoost;
+            state.inputState = player.model.input;
 
             runData.states.Add(state);
-
-            // Set after Add; GhostState is a struct, so the copy in the list keeps its default
-            // inputState.
-            state.inputState = player.model.input;
 
             prevState = state;
         }

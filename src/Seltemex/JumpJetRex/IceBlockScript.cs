@@ -50,7 +50,7 @@ public class IceBlockScript : GameBehavior {
 
             Player.PlayerScript ps = col.GetComponentInParent<Player.PlayerScript>();
             // The block slides away from the player: a player left of the block sends it right.
-            StartCoroutine(_ShootBlock(ps.Pos.x < Pos.x));
+            StartCoroutine(_ShootBlock(ps, ps.Pos.x < Pos.x));
         }
 
         if (col.gameObject.CompareTag(GameTags.KillJets) || col.gameObject.CompareTag(GameTags.KillPlayerCrush)) {
@@ -64,9 +64,9 @@ public class IceBlockScript : GameBehavior {
         StartCoroutine(_ExplodeBlock());
     }
 
-    System.Collections.IEnumerator _ShootBlock(bool moveRight) {
-        // Ends any dash of player one, whichever player hit the block.
-        GameManager.player1.api.ExitDash();
+    System.Collections.IEnumerator _ShootBlock(Player.PlayerScript ps, bool moveRight) {
+        // Ends the dash of the player who hit the block.
+        ps.api.ExitDash();
 
         // Becoming a trigger lets the sliding block pass through bodies; only the front side
         // collider reports walls.

@@ -80,13 +80,13 @@ public class InLevelWarpDoorScript : GameBehavior {
             const float width = 0.1f;
             const float height = 0.3f;
             // The offsets add up along the loop: player 0 at -0.05, player 1 at +0.05, player 2
-            // same as 1, player 3 raised by 0.3.
+            // above player 1, player 3 above player 0.
             if (i == 0) targetStartPos.x -= width * 0.5f;
             if (i == 1) targetStartPos.x += width;
 
-            if (i == 3) targetStartPos.y += height;
+            if (i == 2) targetStartPos.y += height;
 
-            if (i == 4) targetStartPos.x -= width;
+            if (i == 3) targetStartPos.x -= width;
 
             players[i].Pos = targetStartPos;
         }

@@ -8,7 +8,8 @@ namespace Seltemex.JumpJetRex
 	/// End of the game. A story ending (Rad, Sad, Bad) is recorded in the save and shown; Continue
 	/// then leads to the Speed Run or Rage Quit Rex end-of-run screen, which sets its completion
 	/// flag and posts the total time, or, in the other modes, back to the main menu. A lost Rage
-	/// Quit Rex run goes straight to that mode's screen, showing the loss.
+	/// Quit Rex run goes straight to that mode's screen, showing the loss. Those screens are shown
+	/// without pausing the game: they fade their Continue in on game time.
 	/// </summary>
 	public class NGUI_GameOver : GuiBehavior
 	{
@@ -34,7 +35,7 @@ namespace Seltemex.JumpJetRex
 			badEnding.SetActive(type == GameEndingType.Bad);
 
 			if (type == GameEndingType.RageQuit) {
-				var rageQuit = AppManager.Gui.ShowNGUI<RageQuitRexGameOverGui>();
+				var rageQuit = AppManager.Gui.ShowNGUI<RageQuitRexGameOverGui>(true, false);
 				if (rageQuit) rageQuit.ShowWinContent(false);
 				return;
 			}
@@ -85,10 +86,10 @@ namespace Seltemex.JumpJetRex
 
 			var mode = AppManager.CurrentSave.GameMode;
 			if (mode == GameModes.SpeedRun) {
-				var speedRun = AppManager.Gui.ShowNGUI<SpeedRunGameOverGui>();
+				var speedRun = AppManager.Gui.ShowNGUI<SpeedRunGameOverGui>(true, false);
 				if (speedRun) speedRun.PostScore();
 			} else if (mode == GameModes.RageQuitRex) {
-				var rageQuit = AppManager.Gui.ShowNGUI<RageQuitRexGameOverGui>();
+				var rageQuit = AppManager.Gui.ShowNGUI<RageQuitRexGameOverGui>(true, false);
 				if (rageQuit) {
 					rageQuit.ShowWinContent(true);
 					rageQuit.PostScore();

@@ -76,7 +76,7 @@ namespace Seltemex.JumpJetRex
 			// changes.
 			if (oldSettings != null) {
 				settings.CopyFrom(oldSettings, false);
-				AppManager.ApplySettings(settings, false);
+				AppManager.ApplySettings(settings, true);
 			}
 			ShowPanel(mainPanel.gameObject);
 			base.Close();
@@ -130,7 +130,6 @@ namespace Seltemex.JumpJetRex
 			settings.disableAutoGhost = !AutoLoadGhosts;
 			settings.disableDashCancel = !DashCancel;
 			AppManager.ApplySettings(settings, false);
-			AppManager.Save();
 
 			if (resChanged) {
 				ShowPanel(confirmResPanel.gameObject);
@@ -138,6 +137,7 @@ namespace Seltemex.JumpJetRex
 				// repeated applies stack them.
 				confirmResPanel.applyClicked += () => {
 					oldSettings = null;
+					AppManager.Save();
 					Close();
 				};
 				confirmResPanel.revertClicked += () => {
@@ -145,11 +145,12 @@ namespace Seltemex.JumpJetRex
 					// Rolls back to the pre-change values; Settings then takes a fresh snapshot
 					// from the reverted state.
 					settings.CopyFrom(oldSettings, true);
-					AppManager.ApplySettings(settings, false);
+					AppManager.ApplySettings(settings, true);
 					Settings = settings;
 				};
 			} else {
 				oldSettings = null;
+				AppManager.Save();
 				Close();
 			}
 		}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Seltemex.Libs;
 using UnityEngine;
 
@@ -89,6 +90,7 @@ namespace Seltemex.JumpJetRex
 			scores.closed = null;
 			// An empty pick always clears the ghosts, even if nothing changed.
 			if (scores.selectedGhosts.Count == 0) {
+				GameManager.selectedGhosts.Clear();
 				GameManager.api.ClearGhosts();
 				BackToPause();
 			} else if (scores.GhostsDirty) {
@@ -104,6 +106,8 @@ namespace Seltemex.JumpJetRex
 						if (ghosts != null && ghosts.Count > 0) {
 							// A manual pick turns off automatic ghost loading.
 							GameManager.autoLoadGhost = false;
+							// Kept so that the picker opens with the ghosts now racing.
+							GameManager.selectedGhosts = new List<ulong>(scores.selectedGhosts);
 							GameManager.api.ClearGhosts();
 							foreach (var ghost in ghosts) {
 								GameManager.api.StartGhostRun(ghost);

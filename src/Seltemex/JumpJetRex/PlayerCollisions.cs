@@ -41,8 +41,8 @@ namespace Seltemex.JumpJetRex
             else if (obj.GetComponentInParent<Player.PlayerScript>() is Player.PlayerScript player
                 && player != this.owner && player.model.enableRexocide && player.model.CanBeHit(owner.gameObject))
             {
-				// This player is in Rexocide mode! - Kill the flipping player
-				player.api.HitPlayer(Player.PlayerHitType.Fire, player.gameObject);
+				// This player is in Rexocide mode! - The flipping player kills it
+				player.api.HitPlayer(Player.PlayerHitType.Fire, owner.gameObject);
                 Sounds.Play(Sounds.Fx_DeathLaser);
             }
             // Check to see if we have collided with a launcher bullet.

@@ -91,8 +91,13 @@ namespace Seltemex.JumpJetRex
 
         void Update()
         {
-            // Re-evaluated every frame so the start warp locks again if players leave or die.
-            startGameWarp.IsLocked = playerManager.instances.Count <= 1;
+            // Re-evaluated every frame so the start warp locks again if players leave or die; set
+            // only on a change, since setting it shows the normal door over the active one.
+            var locked = playerManager.instances.Count <= 1;
+            if (startGameWarp.IsLocked != locked)
+            {
+                startGameWarp.IsLocked = locked;
+            }
 
             if (disableInputs) return;
 
@@ -119,10 +124,16 @@ namespace Seltemex.JumpJetRex
         }
 
         /// <summary>
-        /// If all four slots are taken, AddPlayer returns null.
+        /// If all four slots are taken, the device is ignored (AddPlayer would mark it busy and
+        /// return null).
         /// </summary>
         void CreatePlayerForDevice(InputDevice device)
         {
+            if (playerManager.sources.Count >= 4 && !playerManager.sources.Contains(null))
+            {
+                return;
+            }
+
             var input = new InputSource(device);
             input.useKeyboard = IsKeyboard(device);
 

@@ -227,6 +227,7 @@ namespace Seltemex.JumpJetRex
 
 		public void Die()
 		{
+			state = State.Dead;
 			Dispatch(killed);
 			Rigidbody.velocity = Vector2.zero;
 			animator.gameObject.SetActive(false);

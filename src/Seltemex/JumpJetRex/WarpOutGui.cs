@@ -141,7 +141,8 @@ namespace Seltemex.JumpJetRex
             // same highscore screen does not run it again.
             highscoreGui.closed = delegate
             {
-                AppManager.Gui.ShowScreen<WarpOutGui>(false);
+                // Not paused: this screen's buttons wait for the players' warp-out.
+                AppManager.Gui.ShowScreen<WarpOutGui>(false, false);
                 highscoreGui.closed = null;
             };
         }

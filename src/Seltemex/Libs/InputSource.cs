@@ -13,6 +13,8 @@ namespace Seltemex.Libs
         public InputDevice device;
         public bool isDisconnected = false;
 
+        int consumedFrame = -1;
+
         public InputSource(InputDevice device = null)
         {
             Device = device;
@@ -33,6 +35,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 // A press on the device always wins. Keyboard keys are only checked when keyboard
                 // input is enabled and the device reports no press.
                 if (!useKeyboard || Device.Action1.WasPressed)
@@ -51,6 +54,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 if (!useKeyboard || Device.Action2.WasPressed)
                 {
                     return Device.Action2.WasPressed;
@@ -63,7 +67,7 @@ namespace Seltemex.Libs
         public bool WasLeaderboardPressed
         {
             // Space counts even when useKeyboard is false.
-            get { return Device.Action4.WasPressed || Input.GetKeyDown(KeyCode.Space); }
+            get { return !IsConsumed && (Device.Action4.WasPressed || Input.GetKeyDown(KeyCode.Space)); }
         }
 
 
@@ -71,6 +75,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 // View, Select and Back are checked together to cover different pad layouts. Only
                 // restart binding slot 0 is read.
                 return Device.GetControl(InputControlType.View).WasPressed
@@ -84,13 +89,14 @@ namespace Seltemex.Libs
         {
             // There is no keyboard check here; Escape reaches Start through the keyboard profile
             // mapping.
-            get { return Device.GetControl(InputControlType.Start).WasPressed || Device.GetControl(InputControlType.Options).WasPressed || Device.GetControl(InputControlType.Menu).WasPressed; }
+            get { return !IsConsumed && (Device.GetControl(InputControlType.Start).WasPressed || Device.GetControl(InputControlType.Options).WasPressed || Device.GetControl(InputControlType.Menu).WasPressed); }
         }
 
         public bool WasResumeSavePressed
         {
             get
             {
+                if (IsConsumed) return false;
                 // Uses the same Action3 and Dash keys as dashing, so a resume-save press is also a
                 // dash press.
                 return Device.Action3.WasPressed || Input.GetKeyDown(KeyMap.Get(KeyMaps.Type.Dash, 0)) ||
@@ -102,6 +108,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 if (!useKeyboard || Device.Action1.WasPressed)
                 {
                     return Device.Action1.WasPressed;
@@ -134,6 +141,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 if (!useKeyboard || Device.Action4.WasPressed)
                 {
                     return Device.Action4.WasPressed;
@@ -160,6 +168,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 if (!useKeyboard || Device.Action2.WasPressed)
                 {
                     return Device.Action2.WasPressed;
@@ -174,6 +183,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 // Either bumper flips; the keyboard profile maps mouse button 2 to both of them.
                 if (!useKeyboard || Device.LeftBumper.WasPressed || Device.RightBumper.WasPressed)
                 {
@@ -205,6 +215,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 if (!useKeyboard || Device.Action3.WasPressed)
                 {
                     return Device.Action3.WasPressed;
@@ -233,6 +244,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 // W, S and the arrow keys are fixed here in addition to the MoveLeft and MoveRight
                 // bindings.
                 if (Input.GetKeyDown(KeyMap.Get(KeyMaps.Type.MoveLeft, 0)) ||
@@ -290,6 +302,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 if (useKeyboard)
                 {
                     if (Input.GetKeyDown(KeyMap.Get(KeyMaps.Type.Open, 0)) || Input.GetKeyDown(KeyMap.Get(KeyMaps.Type.Open, 1)))
@@ -360,6 +373,7 @@ namespace Seltemex.Libs
         {
             get
             {
+                if (IsConsumed) return false;
                 // Q and E are checked while held, not just on press, so this stays true on every
                 // frame either key is down.
                 return Device.AnyButton.WasPressed || Input.anyKeyDown || Input.GetKey(KeyCode.Q) || Input.GetKey(KeyCode.E);
@@ -372,8 +386,18 @@ namespace Seltemex.Libs
             get { return WasDropPressed || WasJumpPressed || WasRocketPressed || DashStart; }
         }
 
+        /// <summary>
+        /// Consumes this frame's presses: every Was… check reads false until the next frame, so
+        /// the press that closed a menu does not also act on what is shown next.
+        /// </summary>
         internal void Reset()
         {
+            consumedFrame = Time.frameCount;
+        }
+
+        bool IsConsumed
+        {
+            get { return consumedFrame == Time.frameCount; }
         }
     }
 

@@ -1081,7 +1081,7 @@ namespace Seltemex.JumpJetRex.Player
         {
             // Each player gets its own layer offset by index plus one; co-op then moves the player
             // to the no-collision layer instead.
-            player.SetLayer(GamePhysicsLayers.Player + player.PlayerIndex + 1, true);
+            player.SetLayer(GamePhysicsLayers.Player + (player.PlayerIndex + 1), true);
             if (AppManager.gameType == GameType.Coop)
             {
                 player.SetLayer(GamePhysicsLayers.PlayerNoCollisions, true);

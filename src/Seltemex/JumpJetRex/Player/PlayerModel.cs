@@ -165,7 +165,7 @@ namespace Seltemex.JumpJetRex.Player
             {
 				return (animator.CurrentClip.name == RexAnims.Jump ||
 				 animator.CurrentClip.name == RexAnims.JumpHz ||
-				 animator.CurrentClip.name == RexAnims.JumpHz);
+				 animator.CurrentClip.name == RexAnims.JumpHzFast);
             }
         }
         public PlayerStateType CurrentState
