@@ -21,6 +21,12 @@ namespace Game.Tests
 			saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(saveFolder);
 			EngineHost.PersistentDataPath = saveFolder;
+			// The game's own run state outlives a scene load, as it outlives one in a running game:
+			// a new start has the values the program starts with.
+			Seltemex.JumpJetRex.Highscores.numPlayers = 1;
+			Seltemex.JumpJetRex.GameManager.activeGhostRuns.Clear();
+			Seltemex.JumpJetRex.GameManager.selectedGhosts.Clear();
+			Seltemex.JumpJetRex.GameManager.autoLoadGhost = true;
 		}
 
 		public void Dispose()
