@@ -265,7 +265,8 @@ public class PvPGameManager : GameBehavior
 			p.api.DropCorpse(p.model.deadState.hitType);
 		}
 
-		if (spawnPoints.Count > p.PlayerIndex)
+		// Racers are placed by the race manager: at the start, or back at their own checkpoint.
+		if (mode != "Race" && spawnPoints.Count > p.PlayerIndex)
 		{
 			var warp = spawnPoints[p.PlayerIndex];
 
