@@ -6,8 +6,9 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part: builds the app object and the main menu as the app prefab and the scene
-/// would hold them, then runs one frame per line of standard input with the keys it names
-/// held (KeyCode names separated by spaces; an empty line holds none).
+/// would hold them (the other scenes hold only their camera), then runs one frame per line of
+/// standard input with the keys it names held (KeyCode names separated by spaces; an empty line
+/// holds none).
 /// </summary>
 static class Program
 {
@@ -19,10 +20,12 @@ static class Program
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);
 
 		foreach (FieldInfo field in typeof(LevelNames).GetFields()) {
-			EngineHost.RegisterScene((string)field.GetValue(null), () => { });
+			EngineHost.RegisterScene((string)field.GetValue(null), BuildCamera);
 		}
 		EngineHost.RegisterScene(LevelNames.MainMenu, BuildMainMenu);
 
+		// The first scene, where the app boots, holds only its camera.
+		BuildCamera();
 		BuildApp();
 		Application.LoadLevel(LevelNames.MainMenu);
 		// The load takes place at the end of this frame: input starts on the title.
@@ -49,7 +52,7 @@ static class Program
 	}
 
 	/// <summary>
-	/// The app prefab: AppManager with its parts as children, and the game camera.
+	/// The app prefab: AppManager with its parts as children.
 	/// </summary>
 	static void BuildApp()
 	{
@@ -76,20 +79,30 @@ static class Program
 		fader.AddComponent<tk2dSprite>();
 		fader.AddComponent<ScreenFader>();
 
-		var camera = Child(app, "Camera");
-		camera.AddComponent<Camera>();
-		camera.AddComponent<CameraScript>();
-		Child(camera, "PixelCamera").AddComponent<PixelPerfectCamera>();
-
 		app.AddComponent<AppManager>();
 		app.SetActive(true);
 	}
 
 	/// <summary>
-	/// The main menu scene: the title with its start button and animated logo.
+	/// The scene's game camera, pixel-perfect; it registers as AppManager.Camera.
+	/// </summary>
+	static void BuildCamera()
+	{
+		var camera = new GameObject("GameCamera");
+		camera.SetActive(false);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<AudioListener>();
+		camera.AddComponent<PixelPerfectCamera>();
+		camera.AddComponent<CameraScript>();
+		camera.SetActive(true);
+	}
+
+	/// <summary>
+	/// The main menu scene: the camera, the title with its start button and animated logo.
 	/// </summary>
 	static void BuildMainMenu()
 	{
+		BuildCamera();
 		var title = new GameObject("Title");
 		title.SetActive(false);
 		var manager = title.AddComponent<TitleScreenManager>();

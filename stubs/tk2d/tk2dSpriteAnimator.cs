@@ -11,6 +11,8 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 
 	public tk2dSpriteAnimation Library;
 	public int DefaultClipId;
+	// Set on the prefab: the default clip starts on Start.
+	public bool playAutomatically;
 
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
@@ -118,6 +120,12 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 		}
 	}
 	#endregion
+
+	void Start() {
+		if (playAutomatically) {
+			Play();
+		}
+	}
 
 	void Update() {
 		if (!playing || currentClip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Single) {

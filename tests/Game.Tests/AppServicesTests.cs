@@ -120,6 +120,7 @@ namespace Game.Tests
 		public void S16_NegaRexSpeechShowsItsSevenLinesThenCloses()
 		{
 			Scenes.BuildApp();
+			Scenes.BuildCamera();
 			var speech = StoryScenes.AddSpeech(AppManager.Gui);
 			int closed = 0;
 			AppManager.Gui.ShowNGUI<NGUI_NegaRexSpeech>(false, false).closed = () => closed++;
@@ -241,7 +242,6 @@ namespace Game.Tests
 		{
 			FinishSpinnerScript finish = null;
 			Scenes.RegisterLevel(LevelNames.FlowRider, Vector3.zero, () => {
-				new GameObject("DebugGui").AddComponent<DebugGuiScript>();
 				finish = AddFinishSpinner(new Vector3(6, 0.14f, 0));
 			});
 			Scenes.BuildApp();
@@ -488,10 +488,11 @@ namespace Game.Tests
 	static class StoryScenes
 	{
 		/// <summary>
-		/// Story 1: the manager with its slides.
+		/// Story 1: the camera, the manager with its slides.
 		/// </summary>
 		public static List<GameObject> BuildStory1(int count)
 		{
+			Scenes.BuildCamera();
 			var root = new GameObject("Story1");
 			root.SetActive(false);
 			var manager = root.AddComponent<StoryManager1Script>();
@@ -504,10 +505,11 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Story 2: three scenes, the third with five texts, and the continue button.
+		/// Story 2: the camera, three scenes, the third with five texts, and the continue button.
 		/// </summary>
 		public static StoryManager2Script BuildStory2()
 		{
+			Scenes.BuildCamera();
 			var root = new GameObject("Story2");
 			root.SetActive(false);
 			var manager = root.AddComponent<StoryManager2Script>();

@@ -117,6 +117,10 @@ namespace Game.Tests
 				boss = Bosses.Boss3(new Vector3(1.5f, 1.5f, 0));
 				fight = Bosses.Fight(boss);
 			});
+			// The stand-in solves no collisions: Rex, sunk through the floor while the scene started,
+			// is put back on it, and the camera with him, before he walks into the arena.
+			rex.Pos = Vector3.zero;
+			EngineHost.Step();
 			int deaths = 0;
 			boss.died += () => deaths++;
 			EngineHost.TriggerEnter(fight.startCollider.GetComponent<Collider2D>(), rex.bodyColliders.GetComponent<Collider2D>());
@@ -185,10 +189,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void G21_HeartBossOpensWhenAllHeadsAreDownAndDiesAfterOneHeartShot()
+		public void G21_HeartBossFallsToOneHeartShotWhenOpenThenNegaRexSpeaksAndFallsOnHit10()
 		{
 			Seltemex.JumpJetRex.Boss4.Boss4Script boss = null;
-			var rex = Hazards.Play("Boss4", () => boss = Bosses.Boss4(new Vector3(2, 1, 0)));
+			NegaRexScript nega = null;
+			NGUI_NegaRexSpeech speech = null;
+			var rex = Hazards.Play("Boss4", () => {
+				boss = Bosses.Boss4(new Vector3(2, 1, 0));
+				boss.negaRex = nega = Bosses.NegaRex(new Vector3(2, 0.6f, 0));
+				Bosses.Fight(boss);
+			}, true, gui => speech = Bosses.NegaRexSpeech(gui));
 			int deaths = 0;
 			boss.died += () => deaths++;
 
@@ -219,6 +229,39 @@ namespace Game.Tests
 			Assert.Equal(0, deaths);
 			EngineHost.Run(0.2f);
 			Assert.Equal(1, deaths);
+
+			// After the slow white-out the dead body's clip plays, then Nega Rex shows on screen,
+			// wakes and speaks: seven lines, a key press each once it has faded in.
+			for (int i = 0; i < 150 * 60 && !speech.gameObject.activeSelf; i++) {
+				EngineHost.Step();
+			}
+			Assert.True(nega.gameObject.activeSelf);
+			Assert.True(speech.gameObject.activeSelf);
+			for (int line = 1; line <= 7; line++) {
+				Assert.True(speech.gameObject.activeSelf);
+				EngineHost.Run(1.1f);
+				EngineHost.Press(KeyCode.Return);
+				EngineHost.Step();
+				EngineHost.ReleaseAll();
+			}
+			EngineHost.Run(0.5f);
+			Assert.False(speech.gameObject.activeSelf);
+			Assert.False(nega.GetComponentInChildren<LauncherTargetScript>().disableShot);
+
+			int negaDeaths = 0;
+			nega.died += () => negaDeaths++;
+			for (int i = 0; i < 9; i++) {
+				Bosses.Shoot(nega, rex);
+				EngineHost.Run(0.5f);
+			}
+			Assert.Equal(1f, nega.health);
+			Assert.Equal(0, negaDeaths);
+			Bosses.Shoot(nega, rex);
+			EngineHost.Step();
+			Assert.Equal(1, negaDeaths);
+			// The arena's white-out, rebound to Nega Rex, ends it too.
+			EngineHost.Run(105f);
+			Assert.False(nega);
 		}
 	}
 
@@ -484,7 +527,6 @@ namespace Game.Tests
 			coreGo.AddComponent<CircleCollider2D>().isTrigger = true;
 			coreGo.AddComponent<ColliderDispatcher>();
 			core = coreGo.AddComponent<AsteroidCoreScript>();
-			new GameObject("DebugGui").AddComponent<DebugGuiScript>();
 			go.SetActive(true);
 			return manager;
 		}
@@ -510,8 +552,10 @@ namespace Game.Tests
 			boss.body.Library = Library(bodySprite, "Boss4Body", idle);
 			boss.body.DefaultClipId = 0;
 			var dead = Scenes.Child(go, "BodyDead");
-			dead.AddComponent<tk2dSprite>();
+			var deadSprite = dead.AddComponent<tk2dSprite>();
 			boss.bodyDead = dead.AddComponent<tk2dSpriteAnimator>();
+			boss.bodyDead.Library = Library(deadSprite, "Boss4BodyDead", Clip(deadSprite, "Boss4BodyDead", 4, -1));
+			boss.bodyDead.playAutomatically = true;
 			dead.SetActive(false);
 			var cheek = Scenes.Child(go, "Cheek");
 			cheek.AddComponent<tk2dSprite>();
@@ -525,7 +569,6 @@ namespace Game.Tests
 			boss.topHead = Head(go, "Top", 0.6f, out boss.headTopCollider, out boss.tendrilTop);
 			boss.midHead = Head(go, "Mid", 0, out boss.headMidCollider, out boss.tendrilMid);
 			boss.bottomHead = Head(go, "Bottom", -0.6f, out boss.headBottomCollider, out boss.tendrilBottom);
-			new GameObject("DebugGui").AddComponent<DebugGuiScript>();
 			go.SetActive(true);
 			return boss;
 		}
@@ -549,6 +592,51 @@ namespace Game.Tests
 			head.deathSplatPrefab = Hidden(go, "DeathSplat");
 			tendril = Scenes.Child(boss, prefix + "Tendril");
 			return head;
+		}
+
+		/// <summary>
+		/// Nega Rex as the heart boss's scene holds it, hidden until the heart boss falls: its
+		/// trigger, sprite, turret (gun, spawn point, bullet prefab) and three move points.
+		/// </summary>
+		public static NegaRexScript NegaRex(Vector3 position)
+		{
+			var go = new GameObject("NegaRex");
+			go.SetActive(false);
+			go.transform.position = position;
+			go.AddComponent<BoxCollider2D>().isTrigger = true;
+			go.AddComponent<ColliderDispatcher>();
+			var sprite = Scenes.Child(go, "Sprite");
+			sprite.AddComponent<Renderer>();
+			var turret = Scenes.Child(go, "Turret").AddComponent<LauncherTargetScript>();
+			var gun = Scenes.Child(turret.gameObject, "Gun");
+			gun.AddComponent<Renderer>();
+			turret.gun = gun.transform;
+			turret.bulletSpawnPoint = Scenes.Child(gun, "Spawn").transform;
+			var bullet = EngineHost.Prefab("NegaRexBullet");
+			bullet.AddComponent<Rigidbody2D>();
+			turret.bulletPrefab = bullet.transform;
+			var nega = go.AddComponent<NegaRexScript>();
+			nega.sprite = sprite.AddComponent<tk2dSprite>();
+			nega.movePt1 = Scenes.Child(go, "MovePt1").transform;
+			nega.movePt1.position = position + new Vector3(-0.8f, 0.4f, 0);
+			nega.movePt2 = Scenes.Child(go, "MovePt2").transform;
+			nega.movePt2.position = position + new Vector3(0.8f, 0.4f, 0);
+			nega.movePt3 = Scenes.Child(go, "MovePt3").transform;
+			nega.movePt3.position = position + new Vector3(0, -0.4f, 0);
+			return nega;
+		}
+
+		/// <summary>
+		/// Nega Rex's speech screen: the text and the prompt button with its sprite.
+		/// </summary>
+		public static NGUI_NegaRexSpeech NegaRexSpeech(GuiManager gui)
+		{
+			var speech = Scenes.AddScreen<NGUI_NegaRexSpeech>(gui);
+			speech.text = Scenes.Child(speech.gameObject, "Text").AddComponent<TMPro.TextMeshPro>();
+			var button = Scenes.Child(speech.gameObject, "Button");
+			button.AddComponent<SimpleTouchControl>();
+			Scenes.Child(button, "Sprite").AddComponent<tk2dSprite>();
+			return speech;
 		}
 
 		/// <summary>

@@ -159,6 +159,8 @@ namespace Game.Tests
 		{
 			Scenes.RegisterMainMenu();
 			var app = Scenes.BuildApp();
+			// The asteroid scene's camera.
+			Scenes.BuildCamera();
 			var screens = FinishScenes.AddEndScreens(AppManager.Gui);
 			AppManager.SaveData.NewGame(GameModes.SpeedRun, 0, GameDifficulty.Hard);
 			AppManager.CurrentSave.GameStats.totalTimeInGame = 3600f;
@@ -225,7 +227,7 @@ namespace Game.Tests
 			screen.deltaText = Text(prefab, "Delta");
 			screen.personalBestLabel = Scenes.Child(prefab, "PersonalBest").transform;
 			screen.underlay = Scenes.Child(prefab, "Underlay").AddComponent<tk2dSprite>();
-			gui.prefabs = new GuiPrefabs { WarpOutGui = prefab.transform };
+			gui.prefabs.WarpOutGui = prefab.transform;
 			return prefab.transform;
 		}
 

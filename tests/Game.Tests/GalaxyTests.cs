@@ -322,16 +322,6 @@ namespace Game.Tests
 			scores.rivalsTab = Tab(go, "Nearby");
 			scores.worldTab.value = true;
 
-			var missionPause = Scenes.AddScreen<NGUI_MissionPause>(gui);
-			go = missionPause.gameObject;
-			missionPause.highScoreButton = Button(go, "Highscores");
-			missionPause.ghostButton = Button(go, "Ghosts");
-			missionPause.restartButton = Button(go, "Restart");
-			missionPause.settingsButton = Button(go, "Settings");
-			missionPause.galaxyButton = Button(go, "Galaxy");
-			missionPause.titleButton = Button(go, "Title");
-			missionPause.backButton = Button(go, "Back");
-
 			var dialog = Scenes.AddScreen<NGUI_MessageDialog>(gui);
 			go = dialog.gameObject;
 			dialog.okCancelGroup = Scenes.Child(go, "OkCancel").transform;
@@ -352,12 +342,6 @@ namespace Game.Tests
 		/// </summary>
 		public static TargetMachineScript BuildTargetMachine(Vector3 pos)
 		{
-			if (AppManager.Gui.prefabs == null || !AppManager.Gui.prefabs.FloatyPrefab) {
-				var floaty = EngineHost.Prefab("Floaty");
-				Scenes.Child(floaty, "Text").AddComponent<TextMeshPro>();
-				floaty.AddComponent<FloatyScript>();
-				AppManager.Gui.prefabs = new GuiPrefabs { FloatyPrefab = floaty.transform };
-			}
 			var go = new GameObject("TargetMachine");
 			go.SetActive(false);
 			go.transform.position = pos;
@@ -416,10 +400,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Home base (Tutorial), Flow Rider, Boss 1 and Boss 2 from left to right; each docks below itself.
+		/// The camera; home base (Tutorial), Flow Rider, Boss 1 and Boss 2 from left to right; each
+		/// docks below itself.
 		/// </summary>
 		static void Build()
 		{
+			Scenes.BuildCamera();
 			var planets = new[] {
 				Planet(LevelNames.Tutorial, 0, false, true),
 				Planet(LevelNames.FlowRider, 4, false, false),

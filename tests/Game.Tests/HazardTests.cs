@@ -131,7 +131,12 @@ namespace Game.Tests
 		public void G24_TurretHoldsFireWhileRexIsInStasisThenFiresAfterTheLights()
 		{
 			LauncherTargetScript launcher = null;
-			var rex = Hazards.Play(LevelNames.FlowRider, () => launcher = Hazards.Launcher(new Vector3(1.5f, 0.5f, 0)), false);
+			// The stand-in solves no collisions, so Rex sinks through the floor: the level's bounds keep
+			// the camera, and the turret in its view, at the floor's height.
+			var rex = Hazards.Play(LevelNames.FlowRider, () => {
+				launcher = Hazards.Launcher(new Vector3(1.5f, 0.5f, 0));
+				Level.Background(new Vector3(0.3f, 0, 0), new Vector2(5, 1), 0.5f);
+			}, false);
 			EngineHost.Run(3f);
 			Assert.Empty(Object.FindObjectsOfType<LauncherBulletScript>());
 

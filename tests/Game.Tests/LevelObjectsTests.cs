@@ -77,7 +77,7 @@ namespace Game.Tests
 		{
 			CameraScript camera = null;
 			Level.Play(Level.Timed, () => {
-				camera = Level.Camera();
+				camera = UnityEngine.Object.FindObjectOfType<CameraScript>();
 				Level.Exit(new Vector3(0.8f, 0, 0));
 			}, () => {
 				var level = AppManager.GameLevels.GetLevelByScene(Level.Timed + ".unity");
@@ -113,7 +113,7 @@ namespace Game.Tests
 			CameraScript camera = null;
 			CameraBgScript bg = null;
 			Level.Play(Level.Timed, () => {
-				camera = Level.Camera();
+				camera = UnityEngine.Object.FindObjectOfType<CameraScript>();
 				bg = Level.Background(new Vector3(0.3f, 0, 0), new Vector2(5, 1), 0.5f);
 			});
 			Assert.Same(camera, bg.ActiveCamera);
@@ -137,7 +137,6 @@ namespace Game.Tests
 					rings.Add(Level.Ring(new Vector3(1 + i, 0.5f, 0)));
 				}
 			});
-			Scenes.AddScreen<NGUI_MissionPause>(AppManager.Gui);
 			Level.LeaveStasis();
 			Level.Touch(rings[0]);
 			Level.Touch(rings[3]);
@@ -185,7 +184,7 @@ namespace Game.Tests
 				Level.Coin(new Vector3(0, 0.32f, 0));
 				Level.Coin(new Vector3(-0.1f, 0.34f, 0));
 				Level.Coin(new Vector3(0.1f, 0.34f, 0));
-			}, Level.AddFloatyPrefab);
+			});
 			var save = AppManager.CurrentSave;
 			int coins = save.NumCoins;
 			Assert.Equal(3, CoinManager.activeCoins.Count);
@@ -683,34 +682,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The level's camera: pixel-perfect sizing and the blockers at the edges of its view.
-		/// </summary>
-		public static CameraScript Camera()
-		{
-			var go = new GameObject("GameCamera");
-			go.SetActive(false);
-			go.AddComponent<Camera>();
-			go.AddComponent<PixelPerfectCamera>();
-			var edges = Scenes.Child(go, "EdgeBlockers");
-			var blockers = edges.AddComponent<CameraEdgeBlockersScript>();
-			blockers.leftEdge = Edge(edges, "Left", new Vector2(0.2f, 1));
-			blockers.rightEdge = Edge(edges, "Right", new Vector2(0.2f, 1));
-			blockers.topEdge = Edge(edges, "Top", new Vector2(1, 0.2f));
-			blockers.bottomEdge = Edge(edges, "Bottom", new Vector2(1, 0.2f));
-			var camera = go.AddComponent<CameraScript>();
-			camera.lockToBounds = true;
-			go.SetActive(true);
-			return camera;
-		}
-
-		static Transform Edge(GameObject parent, string name, Vector2 size)
-		{
-			var edge = Scenes.Child(parent, name);
-			edge.AddComponent<BoxCollider2D>().size = size;
-			return edge.transform;
-		}
-
-		/// <summary>
 		/// The exit platform with its warp trigger.
 		/// </summary>
 		public static ExitPlatformScript Exit(Vector3 pos)
@@ -764,17 +735,6 @@ namespace Game.Tests
 			coin.sparkle = Animated(go, "Sparkle");
 			go.SetActive(true);
 			return coin;
-		}
-
-		/// <summary>
-		/// The app prefab's floaty (the rising "+n" text the GUI spawns).
-		/// </summary>
-		public static void AddFloatyPrefab()
-		{
-			var floaty = EngineHost.Prefab("Floaty");
-			Scenes.Child(floaty, "Text").AddComponent<TextMeshPro>();
-			floaty.AddComponent<FloatyScript>();
-			AppManager.Gui.prefabs = new GuiPrefabs { FloatyPrefab = floaty.transform };
 		}
 
 		/// <summary>

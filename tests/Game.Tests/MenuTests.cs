@@ -69,6 +69,7 @@ namespace Game.Tests
 		public void S5_SettingsMenuBindsKeyAndRevertsResolution()
 		{
 			Scenes.BuildApp();
+			Scenes.BuildCamera();
 			var menu = MenuScenes.AddSettingsMenu(AppManager.Gui);
 			var pause = AppManager.Gui.ShowNGUI<NGUI_TitlePause>();
 			EngineHost.Step();
@@ -148,6 +149,7 @@ namespace Game.Tests
 		public void S7_MessageDialogBackClosesOnlyTheDialog()
 		{
 			Scenes.BuildApp();
+			Scenes.BuildCamera();
 			var dialog = MenuScenes.AddMessageDialog(AppManager.Gui);
 			var below = MenuScenes.AddModeChooser(AppManager.Gui);
 			AppManager.Gui.ShowNGUI<NGUI_GameModeChooserGui>();
@@ -178,6 +180,7 @@ namespace Game.Tests
 		public void MessageDialogShownAgainConfirmsOnceAndTimesOutInRealTime()
 		{
 			Scenes.BuildApp();
+			Scenes.BuildCamera();
 			var dialog = MenuScenes.AddMessageDialog(AppManager.Gui);
 			int confirmed = 0, cancelled = 0;
 			for (int i = 0; i < 2; i++) {
@@ -283,13 +286,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The save room: Rex, driven by the menu inputs, and the door of one save slot where he
-		/// stands.
+		/// The save room: Rex, driven by the menu inputs, the camera, and the door of one save slot
+		/// where he stands.
 		/// </summary>
 		public static void RegisterSaveRoom(int slot)
 		{
 			EngineHost.RegisterScene(SaveRoom, () => {
 				Scenes.BuildRex();
+				Scenes.BuildCamera();
 				BuildSaveDoor(slot);
 				new GameObject("SaveCentral").AddComponent<SaveCentralManager>();
 			});

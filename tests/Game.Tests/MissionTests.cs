@@ -62,7 +62,7 @@ namespace Game.Tests
 				var prefab = EngineHost.Prefab("MissionStartGui");
 				var startButton = Scenes.Child(prefab, "Start").AddComponent<SimpleTouchControl>();
 				prefab.AddComponent<MissionStartGui>().startButton = startButton;
-				AppManager.Gui.prefabs = new GuiPrefabs { MissionStartGui = prefab.transform };
+				AppManager.Gui.prefabs.MissionStartGui = prefab.transform;
 			});
 			EngineHost.Run(3f);
 			Assert.Equal(GuiScreen.MissionStart, AppManager.Gui.currentScreen);
@@ -252,15 +252,7 @@ namespace Game.Tests
 			SaveFileManager.SaveData.NewGame(mode, 0, difficulty);
 			SaveFileManager.Save();
 			Scenes.RegisterLevel(scene, start, addObjects);
-			var app = Scenes.BuildApp();
-			var pause = Scenes.AddScreen<NGUI_MissionPause>(app.GetComponentInChildren<GuiManager>(true));
-			pause.highScoreButton = Button(pause.gameObject, "Highscores");
-			pause.ghostButton = Button(pause.gameObject, "Ghosts");
-			pause.restartButton = Button(pause.gameObject, "Restart");
-			pause.settingsButton = Button(pause.gameObject, "Settings");
-			pause.galaxyButton = Button(pause.gameObject, "Galaxy");
-			pause.titleButton = Button(pause.gameObject, "Title");
-			pause.backButton = Button(pause.gameObject, "Back");
+			Scenes.BuildApp();
 			if (beforeLoad != null) {
 				beforeLoad();
 			}
@@ -328,13 +320,6 @@ namespace Game.Tests
 			rageQuit.continueButton = Scenes.Child(rageQuit.gameObject, "Continue").AddComponent<SimpleTouchControl>();
 			rageQuit.underlay = Scenes.Child(rageQuit.gameObject, "Underlay").transform;
 			return rageQuit;
-		}
-
-		static UIButton Button(GameObject screen, string name)
-		{
-			var button = Scenes.Child(screen, name);
-			Scenes.Child(button, "Label").AddComponent<TextMeshPro>();
-			return button.AddComponent<UIButton>();
 		}
 
 		/// <summary>

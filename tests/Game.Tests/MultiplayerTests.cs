@@ -220,13 +220,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void P9_CoopHitMakesAZombieAndTheLastHitRespawnsBoth()
+		public void P9_CoopHitMakesAZombieTheLastHitRespawnsBothAndARingNeedsBoth()
 		{
 			Versus.BuildApp();
 			var pads = Versus.Join(2);
 			// The save door and the Player Select room lead here in co-op.
 			AppManager.gameType = GameType.Coop;
-			Scenes.RegisterLevel(LevelNames.Tutorial);
+			RingControlScript ring = null;
+			Scenes.RegisterLevel(LevelNames.Tutorial, Vector3.zero, () => ring = Level.Ring(new Vector3(1, 0.5f, 0)));
 			Application.LoadLevel(LevelNames.Tutorial);
 			EngineHost.Run(4f);
 			var p1 = AppManager.Players.Player1.Instance;
@@ -249,6 +250,14 @@ namespace Game.Tests
 				Assert.False(p.model.IsZombie);
 				Assert.Equal(0f, p.Pos.x, 1);
 			}
+
+			// Back on their feet, both pass the ring: it counts on the second pass.
+			Versus.Wake(pads[0]);
+			Versus.Wake(pads[1]);
+			Level.Touch(ring, p1);
+			Assert.Equal(0, ring.NumTimesCollected);
+			Level.Touch(ring, p2);
+			Assert.Equal(1, ring.NumTimesCollected);
 		}
 
 		[Fact]
@@ -293,11 +302,6 @@ namespace Game.Tests
 			PvPGameManager.selectedCup = PvPRaceTypes.EGG_CUP;
 			var app = Scenes.BuildApp();
 			AppManager.Players.RexPrefab = Scenes.BuildRexPrefab();
-			AppManager.Camera.gameObject.AddComponent<AudioListener>();
-			var floaty = EngineHost.Prefab("Floaty");
-			Scenes.Child(floaty, "Text").AddComponent<TextMeshPro>();
-			floaty.AddComponent<FloatyScript>();
-			AppManager.Gui.prefabs = new GuiPrefabs { FloatyPrefab = floaty.transform };
 			BuildGameGui(AppManager.Gui);
 			BuildRoundOver(AppManager.Gui);
 			BuildGameOver(AppManager.Gui);
@@ -329,12 +333,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The Player Select room: four warp-in spots on a floor, the door back to the title and
-		/// the start door at the first spot.
+		/// The Player Select room: the camera, four warp-in spots on a floor, the door back to the
+		/// title and the start door at the first spot.
 		/// </summary>
 		public static void RegisterPlayerSelect()
 		{
 			EngineHost.RegisterScene(LevelNames.PlayerSelect, () => {
+				Scenes.BuildCamera();
 				Floor();
 				var room = new GameObject("PlayerSelectRoom");
 				room.SetActive(false);
@@ -423,11 +428,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The versus lobby: platforms, the mode and map selectors and the start door.
+		/// The versus lobby: the camera, platforms, the mode and map selectors and the start door.
 		/// </summary>
 		public static void RegisterLobby()
 		{
 			EngineHost.RegisterScene(LevelNames.PvPLobby, () => {
+				Scenes.BuildCamera();
 				Floor();
 				var root = new GameObject("Lobby");
 				root.SetActive(false);
@@ -534,12 +540,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A versus arena: a floor, the PvPGameManager with the four players' platforms, and the
-		/// mode's objects.
+		/// A versus arena: the camera, a floor, the PvPGameManager with the four players' platforms,
+		/// and the mode's objects.
 		/// </summary>
 		public static void RegisterArena(string scene, System.Action<GameObject> addMode)
 		{
 			EngineHost.RegisterScene(scene, () => {
+				Scenes.BuildCamera();
 				Floor();
 				var root = new GameObject("Arena");
 				var manager = root.AddComponent<PvPGameManager>();

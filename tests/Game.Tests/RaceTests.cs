@@ -145,11 +145,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The race lobby: platforms, the cup selector with its icon, the start door.
+		/// The race lobby: the camera, platforms, the cup selector with its icon, the start door.
 		/// </summary>
 		public static void RegisterLobby()
 		{
 			EngineHost.RegisterScene(LevelNames.PvPRaceLobby, () => {
+				Scenes.BuildCamera();
 				Versus.Floor();
 				var root = new GameObject("RaceLobby");
 				root.SetActive(false);
@@ -163,8 +164,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The race loader: the versus manager with the players' platforms, the race manager and the
-		/// cups' scene lists. Each Egg Cup race is a scene.
+		/// The race loader: the camera, the versus manager with the players' platforms, the race
+		/// manager and the cups' scene lists. Each Egg Cup race is a scene, loaded into this one.
 		/// </summary>
 		public static void RegisterLoader()
 		{
@@ -175,6 +176,7 @@ namespace Game.Tests
 				RegisterRace(name);
 			}
 			EngineHost.RegisterScene(LevelNames.PvPRaceLoader, () => {
+				Scenes.BuildCamera();
 				var root = new GameObject("RaceLoader");
 				root.SetActive(false);
 				var pvp = root.AddComponent<PvPGameManager>();

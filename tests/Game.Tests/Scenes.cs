@@ -12,9 +12,10 @@ namespace Game.Tests
 	public static class Scenes
 	{
 		/// <summary>
-		/// The app prefab: AppManager with its parts as children (GuiManager with its screens,
-		/// PlayersManager, PaletteManager, DebugOptions, the screen fader) and the game camera.
-		/// Its Awake boots the app.
+		/// The app prefab: AppManager with its parts as children (GuiManager with the screens shown
+		/// from any scene and the floaty prefab, PlayersManager, PaletteManager, DebugOptions, the
+		/// debug GUI, the screen fader). Its Awake boots the app. The camera is the scene's
+		/// (BuildCamera).
 		/// </summary>
 		public static AppManager BuildApp()
 		{
@@ -30,22 +31,69 @@ namespace Game.Tests
 			pause.settingsButton = Child(pause.gameObject, "Settings").AddComponent<UIButton>();
 			pause.quitDesktopButton = Child(pause.gameObject, "Quit").AddComponent<UIButton>();
 			pause.backButton = Child(pause.gameObject, "Back").AddComponent<UIButton>();
+			var missionPause = AddScreen<NGUI_MissionPause>(gui);
+			missionPause.highScoreButton = LabelledButton(missionPause.gameObject, "Highscores");
+			missionPause.ghostButton = LabelledButton(missionPause.gameObject, "Ghosts");
+			missionPause.restartButton = LabelledButton(missionPause.gameObject, "Restart");
+			missionPause.settingsButton = LabelledButton(missionPause.gameObject, "Settings");
+			missionPause.galaxyButton = LabelledButton(missionPause.gameObject, "Galaxy");
+			missionPause.titleButton = LabelledButton(missionPause.gameObject, "Title");
+			missionPause.backButton = LabelledButton(missionPause.gameObject, "Back");
+			var floaty = EngineHost.Prefab("Floaty");
+			Child(floaty, "Text").AddComponent<TextMeshPro>();
+			floaty.AddComponent<FloatyScript>();
+			gui.prefabs = new GuiPrefabs { FloatyPrefab = floaty.transform };
 
 			Child(app, "Players").AddComponent<PlayersManager>();
 			Child(app, "Palettes").AddComponent<PaletteManager>();
 			Child(app, "DebugOptions").AddComponent<DebugOptions>();
+			Child(app, "DebugGui").AddComponent<DebugGuiScript>();
 			var fader = Child(app, "ScreenFader");
 			fader.AddComponent<tk2dSprite>();
 			fader.AddComponent<ScreenFader>();
 
-			var camera = Child(app, "Camera");
-			camera.AddComponent<Camera>();
-			camera.AddComponent<CameraScript>();
-			Child(camera, "PixelCamera").AddComponent<PixelPerfectCamera>();
-
 			var manager = app.AddComponent<AppManager>();
 			app.SetActive(true);
 			return manager;
+		}
+
+		// A button of an NGUI screen, with its label.
+		static UIButton LabelledButton(GameObject screen, string name)
+		{
+			var button = Child(screen, name);
+			Child(button, "Label").AddComponent<TextMeshPro>();
+			return button.AddComponent<UIButton>();
+		}
+
+		/// <summary>
+		/// The scene's game camera (it registers as AppManager.Camera): pixel-perfect sizing on its
+		/// own object, the listener, and the blockers at the edges of its view; it keeps to the
+		/// level's bounds when the level has them.
+		/// </summary>
+		public static CameraScript BuildCamera()
+		{
+			var go = new GameObject("GameCamera");
+			go.SetActive(false);
+			go.AddComponent<Camera>();
+			go.AddComponent<AudioListener>();
+			go.AddComponent<PixelPerfectCamera>();
+			var edges = Child(go, "EdgeBlockers");
+			var blockers = edges.AddComponent<CameraEdgeBlockersScript>();
+			blockers.leftEdge = Edge(edges, "Left", new Vector2(0.2f, 1));
+			blockers.rightEdge = Edge(edges, "Right", new Vector2(0.2f, 1));
+			blockers.topEdge = Edge(edges, "Top", new Vector2(1, 0.2f));
+			blockers.bottomEdge = Edge(edges, "Bottom", new Vector2(1, 0.2f));
+			var camera = go.AddComponent<CameraScript>();
+			camera.lockToBounds = true;
+			go.SetActive(true);
+			return camera;
+		}
+
+		static Transform Edge(GameObject parent, string name, Vector2 size)
+		{
+			var edge = Child(parent, name);
+			edge.AddComponent<BoxCollider2D>().size = size;
+			return edge.transform;
 		}
 
 		/// <summary>
@@ -62,11 +110,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The main menu scene: the title with its start button and animated logo.
+		/// The main menu scene: the camera, the title with its start button and animated logo.
 		/// </summary>
 		public static void RegisterMainMenu()
 		{
 			EngineHost.RegisterScene(LevelNames.MainMenu, () => {
+				BuildCamera();
 				var title = new GameObject("Title");
 				title.SetActive(false);
 				var manager = title.AddComponent<TitleScreenManager>();
@@ -80,7 +129,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A level scene as the host would set it up: the tile map with a floor, the start platform
-		/// (tagged Respawn) at the origin, Rex, the game's HUD and the GameManager.
+		/// (tagged Respawn) at the origin, Rex, the game's HUD, the camera and the GameManager.
 		/// </summary>
 		public static void RegisterLevel(string scene)
 		{
@@ -90,7 +139,7 @@ namespace Game.Tests
 		/// <summary>
 		/// A level scene whose start platform stands at start, with a floor of ground tiles under
 		/// it. addObjects builds the level's other objects (checkpoints, coins, enemies...); it
-		/// runs after Rex and the HUD are made and before the GameManager wakes.
+		/// runs after Rex, the HUD and the camera are made and before the GameManager wakes.
 		/// </summary>
 		public static void RegisterLevel(string scene, Vector3 start, System.Action addObjects = null)
 		{
@@ -111,6 +160,7 @@ namespace Game.Tests
 				platform.transform.position = start;
 				BuildRex();
 				BuildGameGui();
+				BuildCamera();
 				if (addObjects != null) {
 					addObjects();
 				}

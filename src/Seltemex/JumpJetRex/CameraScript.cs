@@ -126,11 +126,6 @@ public class CameraScript:GameBehavior {
 	}
 
 	public void FollowPlayer(){
-		// The camera outlives the scenes: a player it has not seen yet, or one left from the last
-		// scene, is looked up again.
-		if(!player){
-			player=FindPlayerInScene();
-		}
 		if(player&&player.gameObject){
 			FollowTarget=player.gameObject;
 		}
