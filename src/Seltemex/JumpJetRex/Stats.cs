@@ -3,20 +3,14 @@ using System.Collections.Generic;
 namespace Seltemex.JumpJetRex
 {
 	/// <summary>
-	/// Gameplay statistics, counted in memory for the running session. The lifetime counters that
-	/// are saved are AppStats'.
+	/// Gameplay statistics. Jumps, dashes, drops, rockets, deaths and robo kills go to the saved
+	/// lifetime counters (AppStats); the others are counted in memory for the running session.
 	/// </summary>
 	public static class Stats
 	{
 		public static MissionStats mission = new MissionStats();
 
-		public static int numJumps;
-		public static int numDashes;
-		public static int numDrops;
-		public static int numRockets;
 		public static int numCorpsesDropped;
-		public static int numDeaths;
-		public static int numRobosKilled;
 		public static int numPatrollersStunned;
 		public static int numSwitchesTriggeredByJets;
 		public static int numMaxCombos;
@@ -25,22 +19,22 @@ namespace Seltemex.JumpJetRex
 
 		public static void Jump()
 		{
-			numJumps++;
+			AppManager.SaveData.Stats.numJumps++;
 		}
 
 		public static void Dash()
 		{
-			numDashes++;
+			AppManager.SaveData.Stats.numDashes++;
 		}
 
 		public static void Drop()
 		{
-			numDrops++;
+			AppManager.SaveData.Stats.numDrops++;
 		}
 
 		public static void Rocket()
 		{
-			numRockets++;
+			AppManager.SaveData.Stats.numRockets++;
 		}
 
 		public static void DropCorpse()
@@ -50,12 +44,12 @@ namespace Seltemex.JumpJetRex
 
 		public static void PlayerDied()
 		{
-			numDeaths++;
+			AppManager.SaveData.Stats.numDeaths++;
 		}
 
 		public static void RoboKilled()
 		{
-			numRobosKilled++;
+			AppManager.SaveData.Stats.numRobosKilled++;
 		}
 
 		public static void StunPatroller()
