@@ -18,8 +18,6 @@ namespace FullSerializer {
 		public fsData(Dictionary<string, fsData> value) { this.value = value; }
 
 		public static fsData Null { get { return new fsData(); } }
-		public static fsData CreateList() { return new fsData(new List<fsData>()); }
-		public static fsData CreateDictionary() { return new fsData(new Dictionary<string, fsData>()); }
 
 		public bool IsNull { get { return value == null; } }
 		public bool IsBool { get { return value is bool; } }

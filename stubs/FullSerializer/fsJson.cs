@@ -1,5 +1,4 @@
 // Stand-in for FullSerializer: fsJsonParser and fsJsonPrinter, JSON text to fsData and back (System.Text.Json does the text).
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -17,12 +16,6 @@ namespace FullSerializer {
 				data = null;
 				return fsResult.Fail("Bad JSON: " + e.Message);
 			}
-		}
-
-		public static fsData Parse(string input) {
-			fsData data;
-			Parse(input, out data).AssertSuccess();
-			return data;
 		}
 
 		static fsData FromElement(JsonElement element) {

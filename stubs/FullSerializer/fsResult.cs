@@ -1,5 +1,4 @@
 // Stand-in for FullSerializer: fsResult, the outcome of a (de)serialization step with its messages.
-using System;
 using System.Collections.Generic;
 
 namespace FullSerializer {
@@ -34,11 +33,6 @@ namespace FullSerializer {
 				result.messages.AddRange(b.RawMessages);
 			}
 			return result;
-		}
-
-		public fsResult AssertSuccess() {
-			if (failed) throw new Exception(FormattedMessages);
-			return this;
 		}
 	}
 }

@@ -60,10 +60,6 @@ namespace FullSerializer {
 		// Serialize
 		// ------------------------------------------------------------------
 
-		public fsResult TrySerialize<T>(T instance, out fsData data) {
-			return TrySerialize(typeof(T), instance, out data);
-		}
-
 		public fsResult TrySerialize(Type storageType, object instance, out fsData data) {
 			if (instance == null) {
 				data = fsData.Null;
@@ -153,13 +149,6 @@ namespace FullSerializer {
 		// ------------------------------------------------------------------
 		// Deserialize
 		// ------------------------------------------------------------------
-
-		public fsResult TryDeserialize<T>(fsData data, ref T instance) {
-			object value = instance;
-			var result = TryDeserialize(data, typeof(T), ref value);
-			instance = value == null ? default(T) : (T)value;
-			return result;
-		}
 
 		/// <summary>
 		/// Reads data as storageType into result; an object passed in is filled, else a new one is made.

@@ -100,16 +100,6 @@ namespace InControl
 			get { device.UpdateForFrame(); return y; }
 		}
 
-		internal float RawX
-		{
-			get { return x; }
-		}
-
-		internal float RawY
-		{
-			get { return y; }
-		}
-
 		internal void UpdateWithAxes(float newX, float newY)
 		{
 			x = newX;

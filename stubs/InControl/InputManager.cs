@@ -53,13 +53,6 @@ namespace InControl
 			devices.Add(device);
 		}
 
-		public static void DetachDevice(InputDevice device)
-		{
-			devices.Remove(device);
-			busyDevices.Remove(device);
-			if (activeDevice == device) activeDevice = null;
-		}
-
 		#region Busy devices (not in stock InControl: devices already owned by a player)
 
 		public static void AddBusyDevice(InputDevice device)

@@ -59,7 +59,6 @@ namespace UnityEngine {
 		bool m_Done;
 
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 
 		internal void Complete() {
 			m_Done = true;
@@ -70,10 +69,6 @@ namespace UnityEngine {
 	public static class Resources {
 		public static T Load<T>(string path) where T : Object {
 			return Load(path, typeof(T)) as T;
-		}
-
-		public static Object Load(string path) {
-			return Load(path, typeof(Object));
 		}
 
 		public static Object Load(string path, Type systemTypeInstance) {

@@ -155,10 +155,8 @@ namespace UnityEngine {
 		}
 	}
 
-	// Particles are not simulated: the system keeps its settings and whether it plays.
+	// Particles are not simulated: the system keeps its settings.
 	public sealed class ParticleSystem : Component {
-		bool m_Playing;
-
 		public ParticleSystem() {
 			startColor = Color.white;
 			startLifetime = 5f;
@@ -176,10 +174,7 @@ namespace UnityEngine {
 		public bool loop { get; set; }
 		public float time { get; set; }
 
-		public bool isPlaying { get { return m_Playing; } }
-
 		public void Play() {
-			m_Playing = true;
 		}
 
 		public void Clear() {
@@ -380,7 +375,6 @@ namespace UnityEngine {
 				}
 			}
 		}
-		public byte[] bytes { get { return m_Bytes; } }
 	}
 
 	public sealed class AudioListener : Behaviour {

@@ -116,8 +116,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public int childCount { get { return m_Children.Count; } }
-
 		public Transform GetChild(int index) { return m_Children[index]; }
 
 		public Transform root {

@@ -23,10 +23,6 @@ namespace UnityEngine {
 		internal virtual string GetName() { return m_Name ?? ""; }
 		internal virtual void SetName(string value) { m_Name = value; }
 
-		public int GetInstanceID() { return m_InstanceId; }
-
-		internal bool IsAlive { get { return !m_Destroyed; } }
-
 		static bool IsNull(Object o) {
 			return ReferenceEquals(o, null) || o.m_Destroyed;
 		}

@@ -20,10 +20,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) {
-			return s_Ignored.Contains(Key(layer1, layer2));
-		}
-
 		internal static void ResetState() {
 			s_Ignored.Clear();
 			gravity = new Vector2(0f, -9.81f);

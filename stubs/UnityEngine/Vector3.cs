@@ -64,11 +64,6 @@ namespace UnityEngine {
 			return current + toTarget / dist * maxDistanceDelta;
 		}
 
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
-			t = Mathf.Clamp01(t);
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b) {
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}

@@ -5,9 +5,7 @@ using UnityEngine;
 public class tk2dSpriteAnimationFrame {
 	public int spriteId;
 	public bool triggerEvent;
-	public string eventInfo = "";
 	public int eventInt;
-	public float eventFloat;
 }
 
 [System.Serializable]
