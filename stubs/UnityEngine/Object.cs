@@ -7,7 +7,7 @@ namespace UnityEngine {
 		static int s_NextId;
 
 		string m_Name;
-		int m_InstanceId;
+		internal int m_InstanceId;
 		// Set once the object is destroyed; from then on it compares equal to null.
 		internal bool m_Destroyed;
 

@@ -361,6 +361,13 @@ namespace UnityEngine {
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyTree(source, null, map, pairs);
 			root.name = source.name + "(Clone)";
+			// The clones' scripts take their messages in the order the originals were made.
+			List<KeyValuePair<Component, Component>> scripts = pairs.FindAll(p => p.Value is MonoBehaviour);
+			scripts.Sort((a, b) => a.Key.m_InstanceId.CompareTo(b.Key.m_InstanceId));
+			foreach (KeyValuePair<Component, Component> p in scripts) {
+				World.behaviours.Remove((MonoBehaviour)p.Value);
+				World.behaviours.Add((MonoBehaviour)p.Value);
+			}
 			foreach (KeyValuePair<Component, Component> p in pairs) {
 				CopyFields(p.Key, p.Value, map);
 			}
