@@ -9,15 +9,10 @@ namespace Game.Tests
 	public class BootTests : GameTest
 	{
 		/// <summary>
-		/// Boots the app, loads the main menu and presses OK on the title.
+		/// Loads the main menu and presses OK on the title.
 		/// </summary>
-		static void PressOkOnTitle(Action beforeTitle = null)
+		static void PressOkOnTitle()
 		{
-			Scenes.RegisterMainMenu();
-			Scenes.BuildApp();
-			if (beforeTitle != null) {
-				beforeTitle();
-			}
 			Application.LoadLevel(LevelNames.MainMenu);
 			EngineHost.Step();
 			EngineHost.Press(KeyCode.Return);
@@ -55,18 +50,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void S2_TitleStartsStoryForANewSave()
+		public void S2_TitleStartsStoryForANewSaveElseRexsRoom()
 		{
+			Scenes.RegisterMainMenu();
+			Scenes.BuildApp();
+
 			PressOkOnTitle();
-
 			Assert.Equal(LevelNames.Story2, Application.loadedLevelName);
-		}
 
-		[Fact]
-		public void S2_TitleStartsRexsRoomOnceTheStoryIsDone()
-		{
-			PressOkOnTitle(() => AppManager.CurrentSave.HasCompletedStory1 = true);
-
+			AppManager.CurrentSave.HasCompletedStory1 = true;
+			PressOkOnTitle();
 			Assert.Equal(LevelNames.RexsRoom, Application.loadedLevelName);
 		}
 	}

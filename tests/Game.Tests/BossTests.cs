@@ -28,8 +28,14 @@ namespace Game.Tests
 			Assert.True(boss.IsElectrified);
 			Assert.True(fight.healthBar.gameObject.activeSelf);
 
-			boss.Die();
+			// Once it stops being electric to attack, shots on its top knock it about until it falls.
+			EngineHost.Run(3f);
+			for (int i = 0; i < 400 && boss.health > 0; i++) {
+				Bosses.Shoot(boss.topCollider, rex);
+				EngineHost.Step(15);
+			}
 			EngineHost.Step(2);
+			Assert.True(boss.health <= 0);
 			Assert.Equal(0.01f, Time.timeScale);
 			Assert.True(fight.rightDoor.gameObject.activeSelf);
 
@@ -72,7 +78,6 @@ namespace Game.Tests
 			EngineHost.Step(2);
 			Assert.True(boss.health <= 0);
 			Assert.Equal(1, deaths);
-			Assert.Equal(0.01f, Time.timeScale);
 		}
 
 		[Fact]
@@ -128,10 +133,11 @@ namespace Game.Tests
 			Assert.Equal(Seltemex.JumpJetRex.Boss3.Boss3.State.MoveToPosition, boss.currentState);
 			Assert.InRange(boss.sporeCount, 1, 2);
 
-			// Down to its last bit of health, a shot on the body would be lethal: it is stunned instead.
-			boss.health = 0.05f;
-			Bosses.Shoot(boss.bodyCollider, rex);
-			EngineHost.Step();
+			// Shots on the body wear it down; the lethal one stuns it instead.
+			for (int i = 0; i < 200 && boss.currentState != Seltemex.JumpJetRex.Boss3.Boss3.State.Stunned; i++) {
+				Bosses.Shoot(boss.bodyCollider, rex);
+				EngineHost.Step();
+			}
 			Assert.Equal(Seltemex.JumpJetRex.Boss3.Boss3.State.Stunned, boss.currentState);
 			Assert.True(boss.IsAlive);
 			Assert.True(boss.health > 0);

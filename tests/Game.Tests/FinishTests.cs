@@ -26,14 +26,14 @@ namespace Game.Tests
 		{
 			int galaxyLoads = 0;
 			EngineHost.RegisterScene(LevelNames.GalaxyMap, () => galaxyLoads++);
-			var rex = MissionHost.Start(LevelNames.FlowRider, Vector3.zero);
+			ColliderDispatcher exit = null;
+			MissionHost.Start(LevelNames.FlowRider, Vector3.zero, addObjects: () => exit = FinishScenes.AddExitPlatform(new Vector3(3, 0, 0)));
 			FinishScenes.AddWarpOutGui(AppManager.Gui);
 			var level = GameManager.instance.LevelData;
 			AppManager.CurrentSave.SetLevelTime(40f, level, true);
 			EngineHost.Run(3f);
 
-			GameManager.ClockTime = 42.5f;
-			GameManager.instance.api.CompleteMission(rex, null, true);
+			FinishScenes.RunToExit(exit, 42.5f);
 			EngineHost.Run(2f);
 			var screen = (WarpOutGui)AppManager.Gui.ActiveGui;
 			Assert.True(screen.deltaText.gameObject.activeSelf);
@@ -42,8 +42,7 @@ namespace Game.Tests
 
 			EngineHost.Click(screen.retryButton.gameObject);
 			EngineHost.Run(4f);
-			GameManager.ClockTime = 38f;
-			GameManager.instance.api.CompleteMission(GameManager.instance.player1, null, true);
+			FinishScenes.RunToExit(exit, 38f);
 			EngineHost.Run(2f);
 			Assert.Same(screen, AppManager.Gui.ActiveGui);
 			Assert.True(screen.personalBestLabel.gameObject.activeSelf);
@@ -126,14 +125,16 @@ namespace Game.Tests
 		[Fact]
 		public void G16_RecordedEasyRunReplaysAsOneGhostAfterRestarts()
 		{
-			var rex = MissionHost.Start(LevelNames.FlowRider, Vector3.zero, difficulty: GameDifficulty.Easy);
+			ColliderDispatcher exit = null;
+			var rex = MissionHost.Start(LevelNames.FlowRider, Vector3.zero, difficulty: GameDifficulty.Easy,
+				addObjects: () => exit = FinishScenes.AddExitPlatform(new Vector3(3, 0, 0)));
 			FinishScenes.AddWarpOutGui(AppManager.Gui);
 			EngineHost.Run(3f);
 			EngineHost.Press(KeyCode.Z, KeyCode.D);
 			EngineHost.Run(5f);
 			EngineHost.ReleaseAll();
 			Vector3 end = rex.Pos;
-			GameManager.instance.api.CompleteMission(rex, null, true);
+			EngineHost.TriggerEnter(exit.GetComponent<Collider2D>(), rex.bodyColliders.GetComponent<Collider2D>());
 			EngineHost.Run(1f);
 			Assert.True(File.Exists(Path.Combine(saveFolder, "Ghosts", LevelNames.FlowRider + "-Ez.ghost")));
 
@@ -245,6 +246,18 @@ namespace Game.Tests
 			exit.warpCollider = trigger.AddComponent<ColliderDispatcher>();
 			platform.SetActive(true);
 			return exit.warpCollider;
+		}
+
+		/// <summary>
+		/// Rex leaves stasis, the clock runs to time, and Rex reaches the exit.
+		/// </summary>
+		public static void RunToExit(ColliderDispatcher exit, float time)
+		{
+			MissionHost.Tap(KeyCode.Z);
+			while (GameManager.ClockTime < time) {
+				EngineHost.Step();
+			}
+			EngineHost.TriggerEnter(exit.GetComponent<Collider2D>(), GameManager.instance.player1.bodyColliders.GetComponent<Collider2D>());
 		}
 
 		/// <summary>

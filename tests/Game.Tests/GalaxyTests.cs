@@ -233,47 +233,40 @@ namespace Game.Tests
 		[Fact]
 		public void S13_PickThreeGhostRunsAndRaceThem()
 		{
-			try {
-				GalaxyScene.BuildApp();
-				Scenes.RegisterLevel(LevelNames.FlowRider);
-				var level = AppManager.GameLevels.GetLevelByScene(LevelNames.FlowRider + ".unity");
-				for (int i = 0; i < 4; i++) {
-					SteamHost.AddEntry(level.name, 3000 + (ulong)i, "Rival" + i, (30 + i) * 1000, GalaxyScene.GhostRun(level, 3000 + (ulong)i, "Rival" + i));
-				}
-				Application.LoadLevel(LevelNames.FlowRider);
-				EngineHost.Run(2f);
-
-				GalaxyScene.Tap(KeyCode.Escape);
-				var pause = Assert.IsType<NGUI_MissionPause>(AppManager.Gui.ActiveGui);
-				NGUIHost.Click(pause.ghostButton.gameObject);
-				EngineHost.Run(0.5f);
-				var scores = Assert.IsType<NGUI_HighscoreScript>(AppManager.Gui.ActiveGui);
-				var rows = GalaxyScene.Rows();
-				Assert.Equal(4, rows.Length);
-				foreach (var row in rows) {
-					NGUIHost.Click(row.ghostToggle.gameObject);
-				}
-				Assert.Equal(new ulong[] { 3001, 3002, 3003 }, scores.selectedGhosts);
-				Assert.Equal(new[] { false, true, true, true }, rows.Select(r => r.ghostToggle.value));
-
-				NGUIHost.Click(scores.confirmButton.gameObject);
-				EngineHost.Step();
-				Assert.IsType<NGUI_MissionPause>(AppManager.Gui.ActiveGui);
-				Assert.Equal(new[] { "Rival1", "Rival2", "Rival3" }, GameManager.GhostRunners.Select(r => r.runData.userName).OrderBy(n => n));
-
-				// Opened again, the picker shows the three racing; going back keeps them.
-				NGUIHost.Click(pause.ghostButton.gameObject);
-				EngineHost.Run(0.5f);
-				Assert.Equal(new[] { false, true, true, true }, GalaxyScene.Rows().Select(r => r.ghostToggle.value));
-				NGUIHost.Click(scores.backButton0.gameObject);
-				EngineHost.Step();
-				Assert.Equal(3, GameManager.GhostRunners.Count);
-			} finally {
-				// The picked runs stay with the game for the next missions.
-				GameManager.selectedGhosts.Clear();
-				GameManager.activeGhostRuns.Clear();
-				GameManager.autoLoadGhost = true;
+			GalaxyScene.BuildApp();
+			Scenes.RegisterLevel(LevelNames.FlowRider);
+			var level = AppManager.GameLevels.GetLevelByScene(LevelNames.FlowRider + ".unity");
+			for (int i = 0; i < 4; i++) {
+				SteamHost.AddEntry(level.name, 3000 + (ulong)i, "Rival" + i, (30 + i) * 1000, GalaxyScene.GhostRun(level, 3000 + (ulong)i, "Rival" + i));
 			}
+			Application.LoadLevel(LevelNames.FlowRider);
+			EngineHost.Run(2f);
+
+			GalaxyScene.Tap(KeyCode.Escape);
+			var pause = Assert.IsType<NGUI_MissionPause>(AppManager.Gui.ActiveGui);
+			NGUIHost.Click(pause.ghostButton.gameObject);
+			EngineHost.Run(0.5f);
+			var scores = Assert.IsType<NGUI_HighscoreScript>(AppManager.Gui.ActiveGui);
+			var rows = GalaxyScene.Rows();
+			Assert.Equal(4, rows.Length);
+			foreach (var row in rows) {
+				NGUIHost.Click(row.ghostToggle.gameObject);
+			}
+			Assert.Equal(new ulong[] { 3001, 3002, 3003 }, scores.selectedGhosts);
+			Assert.Equal(new[] { false, true, true, true }, rows.Select(r => r.ghostToggle.value));
+
+			NGUIHost.Click(scores.confirmButton.gameObject);
+			EngineHost.Step();
+			Assert.IsType<NGUI_MissionPause>(AppManager.Gui.ActiveGui);
+			Assert.Equal(new[] { "Rival1", "Rival2", "Rival3" }, GameManager.GhostRunners.Select(r => r.runData.userName).OrderBy(n => n));
+
+			// Opened again, the picker shows the three racing; going back keeps them.
+			NGUIHost.Click(pause.ghostButton.gameObject);
+			EngineHost.Run(0.5f);
+			Assert.Equal(new[] { false, true, true, true }, GalaxyScene.Rows().Select(r => r.ghostToggle.value));
+			NGUIHost.Click(scores.backButton0.gameObject);
+			EngineHost.Step();
+			Assert.Equal(3, GameManager.GhostRunners.Count);
 		}
 	}
 

@@ -141,14 +141,23 @@ namespace Game.Tests
 			Assert.Empty(Object.FindObjectsOfType<LauncherBulletScript>());
 
 			Hazards.LeaveStasis(rex);
-			launcher.ResetSchedule();
+			// The turret's next round: the lights go dark, then count down for 1.6 s before it fires.
+			var lights = launcher.lightsAnimation.GetComponent<Renderer>();
+			for (int i = 0; i < 600 && lights.enabled; i++) {
+				EngineHost.Step();
+			}
+			for (int i = 0; i < 600 && !lights.enabled; i++) {
+				EngineHost.Step();
+			}
+			// Bullets of the round fired as Rex left stasis may still fly.
+			var earlier = new System.Collections.Generic.HashSet<LauncherBulletScript>(Object.FindObjectsOfType<LauncherBulletScript>());
 			EngineHost.Run(1.5f);
-			Assert.Empty(Object.FindObjectsOfType<LauncherBulletScript>());
-			Assert.True(launcher.lightsAnimation.GetComponent<Renderer>().enabled);
-			EngineHost.Run(0.6f);
-			var bullets = Object.FindObjectsOfType<LauncherBulletScript>();
-			Assert.NotEmpty(bullets);
-			Assert.True(bullets[0].GetComponent<Rigidbody2D>().velocity.magnitude > 0.5f);
+			Assert.All(Object.FindObjectsOfType<LauncherBulletScript>(), b => Assert.Contains(b, earlier));
+			Assert.True(lights.enabled);
+			EngineHost.Run(0.2f);
+			var bullet = System.Array.Find(Object.FindObjectsOfType<LauncherBulletScript>(), b => !earlier.Contains(b));
+			Assert.NotNull(bullet);
+			Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.magnitude > 0.5f);
 		}
 
 		[Fact]

@@ -1,4 +1,3 @@
-using UnityEngine;
 using Seltemex.JumpJetRex;
 using Xunit;
 
@@ -9,8 +8,9 @@ namespace Game.Tests
 		[Fact]
 		public void S22_LevelLookUpByScene()
 		{
-			var levels = new GameLevelsData();
-			levels.Load(Resources.Load<TextAsset>("LevelData"));
+			// The app loads the level table from its resources at start-up.
+			Scenes.BuildApp();
+			var levels = AppManager.GameLevels;
 
 			LevelData boss = levels.GetLevelByScene(LevelNames.Boss1 + ".unity");
 			Assert.Equal(LevelNames.Boss1, boss.SceneName);

@@ -71,7 +71,13 @@ namespace Game.Tests
 			Scenes.BuildApp();
 			Scenes.BuildCamera();
 			var menu = MenuScenes.AddSettingsMenu(AppManager.Gui);
-			var pause = AppManager.Gui.ShowNGUI<NGUI_TitlePause>();
+			// Esc on the main menu opens the title pause.
+			new GameObject("MainMenu").AddComponent<MainMenuManager>();
+			EngineHost.Step();
+			EngineHost.Press(KeyCode.Escape);
+			EngineHost.Step();
+			EngineHost.ReleaseAll();
+			var pause = Assert.IsType<NGUI_TitlePause>(AppManager.Gui.ActiveGui);
 			EngineHost.Step();
 			NGUIHost.Click(pause.settingsButton.gameObject);
 			EngineHost.Step();

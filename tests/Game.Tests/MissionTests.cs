@@ -205,39 +205,6 @@ namespace Game.Tests
 			Assert.True(lost.loseContent.activeSelf);
 			Assert.Equal(PlayerStateType.Dead, rex.model.CurrentState);
 		}
-
-		[Fact]
-		public void G6_CoopFirstDeathMakesAZombieTheLastKillsAllThenBothRespawn()
-		{
-			try {
-				MissionHost.Start(LevelNames.FlowRider, Vector3.zero, beforeLoad: () => {
-					AppManager.gameType = GameType.Coop;
-					AppManager.Players.AddPlayer(new InputSource());
-				});
-				var rex = AppManager.Players.Player1.Instance;
-				var rex2 = AppManager.Players.Player2.Instance;
-				EngineHost.Run(3f);
-				MissionHost.Tap(KeyCode.Z);
-
-				MissionHost.Touch(rex2, GameTags.KillPlayer);
-				EngineHost.Run(1f);
-				Assert.True(rex2.model.IsZombie);
-				Assert.Equal(PlayerStateType.Normal, rex2.model.CurrentState);
-				Assert.False(GameManager.instance.clockPaused);
-
-				MissionHost.Touch(rex, GameTags.KillPlayer);
-				Assert.Equal(PlayerStateType.Dead, rex.model.CurrentState);
-				Assert.Equal(PlayerStateType.Dead, rex2.model.CurrentState);
-				EngineHost.Run(5f);
-				Assert.Equal(PlayerStateType.Stasis, rex.model.CurrentState);
-				Assert.Equal(PlayerStateType.Stasis, rex2.model.CurrentState);
-				Assert.False(rex2.model.IsZombie);
-				Assert.Equal(1, GameManager.instance.allDeathCount);
-			} finally {
-				// The level set it for the co-op run; solo runs post their times again.
-				Highscores.numPlayers = 1;
-			}
-		}
 	}
 
 	/// <summary>

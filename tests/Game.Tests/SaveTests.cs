@@ -46,7 +46,7 @@ namespace Game.Tests
 			save.ActivatePSwitch(level);
 			save.GalaxyState.xPos = 3.5f;
 			save.GalaxyState.yPos = -2f;
-			SaveFileManager.Save();
+			AppManager.Save();
 
 			data = Restart();
 			Assert.Equal(0.8f, data.AppSettings.musicVolume);
@@ -91,9 +91,9 @@ namespace Game.Tests
 			data.AppSettings.fxVolume = 0.6f;
 			data.NewGame(GameModes.Adventure, 0, GameDifficulty.Hard);
 			data.NewGame(GameModes.RageQuitRex, 2, GameDifficulty.Easy);
-			SaveFileManager.Save();
+			AppManager.Save();
 
-			SaveFileManager.Clear();
+			AppManager.ClearSaves();
 
 			data = Restart();
 			Assert.Equal(SaveData.NumSaveSlots, data.GameSaves.Length);
