@@ -518,20 +518,13 @@ namespace Game.Tests
 			manager.scene2 = Scenes.Child(root, "Scene2").transform;
 			manager.scene3 = Scenes.Child(root, "Scene3").transform;
 			var scene3 = manager.scene3.gameObject;
-			manager.scene3Text1 = Hidden(scene3, "Text1");
-			manager.scene3Text2 = Hidden(scene3, "Text2");
-			manager.scene3Text3 = Hidden(scene3, "Text3");
-			manager.scene3Text4 = Hidden(scene3, "Text4");
-			manager.scene3Text5 = Hidden(scene3, "Text5");
+			manager.scene3Text1 = Scenes.Hidden(scene3, "Text1");
+			manager.scene3Text2 = Scenes.Hidden(scene3, "Text2");
+			manager.scene3Text3 = Scenes.Hidden(scene3, "Text3");
+			manager.scene3Text4 = Scenes.Hidden(scene3, "Text4");
+			manager.scene3Text5 = Scenes.Hidden(scene3, "Text5");
 			root.SetActive(true);
 			return manager;
-		}
-
-		static Transform Hidden(GameObject parent, string name)
-		{
-			var child = Scenes.Child(parent, name);
-			child.SetActive(false);
-			return child.transform;
 		}
 
 		/// <summary>

@@ -425,9 +425,9 @@ namespace Game.Tests
 			boss.bodyCollider = Dispatcher(go, "Body");
 			boss.copterCollider = Dispatcher(go, "Copter");
 			boss.copterRazorCollider = Dispatcher(go, "CopterRazor");
-			boss.spikeBurst = Hidden(go, "SpikeBurst");
-			boss.seedShooter = Hidden(go, "SeedShooter");
-			boss.razorLeafsSource = Hidden(go, "RazorLeafs");
+			boss.spikeBurst = Scenes.Hidden(go, "SpikeBurst");
+			boss.seedShooter = Scenes.Hidden(go, "SeedShooter");
+			boss.razorLeafsSource = Scenes.Hidden(go, "RazorLeafs");
 			boss.sporeChaser = SporeChaser(position + new Vector3(1, 0, 0), false).transform;
 			boss.waypoints = new System.Collections.Generic.List<Transform>();
 			for (int i = 0; i < 3; i++) {
@@ -465,13 +465,6 @@ namespace Game.Tests
 			spore.deathParticles.gameObject.SetActive(false);
 			go.SetActive(active);
 			return spore;
-		}
-
-		static Transform Hidden(GameObject parent, string name)
-		{
-			var child = Scenes.Child(parent, name);
-			child.SetActive(false);
-			return child.transform;
 		}
 
 		/// <summary>
@@ -595,7 +588,7 @@ namespace Game.Tests
 			var goop = Scenes.Child(go, "Goop");
 			goop.SetActive(false);
 			head.bouncerPrefab = goop.AddComponent<GlobBouncerScript>();
-			head.deathSplatPrefab = Hidden(go, "DeathSplat");
+			head.deathSplatPrefab = Scenes.Hidden(go, "DeathSplat");
 			tendril = Scenes.Child(boss, prefix + "Tendril");
 			return head;
 		}

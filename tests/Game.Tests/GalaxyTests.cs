@@ -315,17 +315,7 @@ namespace Game.Tests
 			scores.rivalsTab = Tab(go, "Nearby");
 			scores.worldTab.value = true;
 
-			var dialog = Scenes.AddScreen<NGUI_MessageDialog>(gui);
-			go = dialog.gameObject;
-			dialog.okCancelGroup = Scenes.Child(go, "OkCancel").transform;
-			dialog.cancelGroup = Scenes.Child(go, "Cancel").transform;
-			dialog.okGroup = Scenes.Child(go, "Ok").transform;
-			dialog.titleText = Scenes.Child(go, "Title").AddComponent<TextMeshPro>();
-			dialog.messageText = Scenes.Child(go, "Message").AddComponent<TextMeshPro>();
-			dialog.cancelButton0 = Button(dialog.okCancelGroup.gameObject, "Cancel");
-			dialog.confirmButton0 = Button(dialog.okCancelGroup.gameObject, "Ok");
-			dialog.cancelButton1 = Button(dialog.cancelGroup.gameObject, "Cancel");
-			dialog.confirmButton1 = Button(dialog.okGroup.gameObject, "Ok");
+			MenuScenes.AddMessageDialog(gui);
 			return app;
 		}
 

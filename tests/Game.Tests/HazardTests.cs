@@ -247,9 +247,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A patroller walking between two waypoints around pos: its sprite kills on touch.
+		/// A patroller walking between two waypoints reach to each side of pos: its sprite kills on
+		/// touch.
 		/// </summary>
-		public static PatrollerScript Patroller(Vector3 pos)
+		public static PatrollerScript Patroller(Vector3 pos, float reach = 0.3f)
 		{
 			var root = new GameObject("Patroller");
 			root.SetActive(false);
@@ -263,9 +264,9 @@ namespace Game.Tests
 			sprite.AddComponent<BoxCollider2D>().isTrigger = true;
 			var path = Scenes.Child(root, "Waypoints");
 			var a = Scenes.Child(path, "A").transform;
-			a.position = pos + new Vector3(-0.3f, 0, 0);
+			a.position = pos + new Vector3(-reach, 0, 0);
 			var b = Scenes.Child(path, "B").transform;
-			b.position = pos + new Vector3(0.3f, 0, 0);
+			b.position = pos + new Vector3(reach, 0, 0);
 			path.AddComponent<WaypointFollowerScript>().waypoints = new[] { a, b };
 			var patroller = root.AddComponent<PatrollerScript>();
 			root.SetActive(true);

@@ -111,7 +111,7 @@ namespace Game.Tests
 		{
 			PatrollerScript patroller = null;
 			var rex = MissionHost.Start(LevelNames.FlowRider, Vector3.zero, addObjects: () => {
-				patroller = MissionHost.BuildPatroller(new Vector3(0, 0.05f, 0));
+				patroller = Hazards.Patroller(new Vector3(0, 0.05f, 0), 0.5f);
 			});
 			EngineHost.Run(3f);
 			var patrollerCollider = patroller.GetComponentInChildren<Collider2D>();
@@ -227,33 +227,6 @@ namespace Game.Tests
 			// The scene loads at the end of the first frame; its scripts start in the second.
 			EngineHost.Step(2);
 			return GameManager.instance.player1;
-		}
-
-		/// <summary>
-		/// A patroller walking between two waypoints around pos: its sprite kills on touch.
-		/// </summary>
-		public static PatrollerScript BuildPatroller(Vector3 pos)
-		{
-			var root = new GameObject("Patroller");
-			root.SetActive(false);
-			root.transform.position = pos;
-			root.AddComponent<Rigidbody2D>().isKinematic = true;
-			var sprite = Scenes.Child(root, "Sprite");
-			sprite.tag = GameTags.KillPlayer;
-			sprite.transform.localPosition = Vector3.zero;
-			sprite.AddComponent<Renderer>();
-			sprite.AddComponent<tk2dSprite>();
-			sprite.AddComponent<tk2dSpriteAnimator>();
-			sprite.AddComponent<BoxCollider2D>().isTrigger = true;
-			var path = Scenes.Child(root, "Waypoints");
-			var a = Scenes.Child(path, "A").transform;
-			a.position = pos + new Vector3(-0.5f, 0, 0);
-			var b = Scenes.Child(path, "B").transform;
-			b.position = pos + new Vector3(0.5f, 0, 0);
-			path.AddComponent<WaypointFollowerScript>().waypoints = new[] { a, b };
-			var patroller = root.AddComponent<PatrollerScript>();
-			root.SetActive(true);
-			return patroller;
 		}
 
 		/// <summary>

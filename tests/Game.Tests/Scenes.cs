@@ -424,5 +424,15 @@ namespace Game.Tests
 			child.transform.SetParent(parent.transform);
 			return child;
 		}
+
+		/// <summary>
+		/// A child the scene holds switched off until the game shows it.
+		/// </summary>
+		public static Transform Hidden(GameObject parent, string name)
+		{
+			var child = Child(parent, name);
+			child.SetActive(false);
+			return child.transform;
+		}
 	}
 }
