@@ -8,11 +8,12 @@ using UnityEngine;
 /// The host's part: builds the app object and the main menu as the app prefab and the scene
 /// would hold them (the other scenes hold only their camera), then runs one frame per line of
 /// standard input with the keys it names held (KeyCode names separated by spaces; an empty line
-/// holds none).
+/// holds none), or, for a line "click Name", clicks the named button with the mouse.
 /// </summary>
 static class Program
 {
 	const float SecondsAfterInput = 3;
+	const string SaveRoom = "SaveRoom";
 
 	static void Main()
 	{
@@ -22,18 +23,30 @@ static class Program
 		foreach (FieldInfo field in typeof(LevelNames).GetFields()) {
 			EngineHost.RegisterScene((string)field.GetValue(null), BuildCamera);
 		}
+		EngineHost.RegisterScene(SaveRoom, BuildCamera);
 		EngineHost.RegisterScene(LevelNames.MainMenu, BuildMainMenu);
 
 		// The first scene, where the app boots, holds only its camera.
 		BuildCamera();
 		BuildApp();
 		Application.LoadLevel(LevelNames.MainMenu);
-		// The load takes place at the end of this frame: input starts on the title.
+		// The load takes place at the end of this frame: input starts on the main menu.
 		EngineHost.Step();
 
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
 			EngineHost.ReleaseAll();
+			if (line.StartsWith("click ")) {
+				string name = line.Substring(6).Trim();
+				UIButton button = Array.Find(UnityEngine.Object.FindObjectsOfType<UIButton>(), b => b.name == name);
+				if (button != null) {
+					NGUIHost.Click(button.gameObject);
+				} else {
+					Console.WriteLine("No button on screen: " + name);
+				}
+				EngineHost.Step();
+				continue;
+			}
 			foreach (string name in line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
 				KeyCode key;
 				if (Enum.TryParse(name, out key)) {
@@ -98,19 +111,20 @@ static class Program
 	}
 
 	/// <summary>
-	/// The main menu scene: the camera, the title with its start button and animated logo.
+	/// The main menu scene: the camera, the menu with its buttons for each game type.
 	/// </summary>
 	static void BuildMainMenu()
 	{
 		BuildCamera();
-		var title = new GameObject("Title");
-		title.SetActive(false);
-		var manager = title.AddComponent<TitleScreenManager>();
-		manager.startButton = Child(title, "StartButton").AddComponent<SimpleTouchControl>();
-		var logo = Child(title, "Logo");
-		logo.AddComponent<tk2dSprite>();
-		logo.AddComponent<tk2dSpriteAnimator>();
-		title.SetActive(true);
+		var menu = new GameObject("MainMenu");
+		menu.SetActive(false);
+		var manager = menu.AddComponent<MainMenuManager>();
+		manager.saveRoomScene = SaveRoom;
+		manager.singlePlayerButton = Child(menu, "SinglePlayer").AddComponent<UIButton>();
+		manager.coopButton = Child(menu, "Coop").AddComponent<UIButton>();
+		manager.versusButton = Child(menu, "Versus").AddComponent<UIButton>();
+		manager.raceButton = Child(menu, "Race").AddComponent<UIButton>();
+		menu.SetActive(true);
 	}
 
 	static GameObject Child(GameObject parent, string name)

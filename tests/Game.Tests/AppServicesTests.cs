@@ -120,7 +120,6 @@ namespace Game.Tests
 		public void S16_NegaRexSpeechShowsItsSevenLinesThenCloses()
 		{
 			Scenes.BuildApp();
-			Scenes.BuildCamera();
 			var speech = StoryScenes.AddSpeech(AppManager.Gui);
 			int closed = 0;
 			AppManager.Gui.ShowNGUI<NGUI_NegaRexSpeech>(false, false).closed = () => closed++;

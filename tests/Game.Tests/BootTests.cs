@@ -3,6 +3,7 @@ using System.IO;
 using Seltemex.JumpJetRex;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -52,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void S2_TitleStartsStoryForANewSaveElseRexsRoom()
 		{
-			Scenes.RegisterMainMenu();
+			Scenes.RegisterTitle();
 			Scenes.BuildApp();
 
 			PressOkOnTitle();
@@ -61,6 +62,45 @@ namespace Game.Tests
 			AppManager.CurrentSave.HasCompletedStory1 = true;
 			PressOkOnTitle();
 			Assert.Equal(LevelNames.RexsRoom, Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void S2_MainMenuStartPressShowsTheButtonsAndEachLoadsItsSceneWithItsGameType()
+		{
+			Scenes.RegisterMainMenu();
+			int loads = 0;
+			EngineHost.RegisterScene(MenuScenes.SaveRoom, () => loads++);
+			EngineHost.RegisterScene(LevelNames.PlayerSelect, () => loads++);
+			Scenes.BuildApp();
+			Application.LoadLevel(LevelNames.MainMenu);
+			EngineHost.Step(2);
+			var menu = Object.FindObjectOfType<MainMenuManager>();
+			Assert.False(menu.coopButton.gameObject.activeSelf);
+			EngineHost.Press(KeyCode.Return);
+			EngineHost.Step();
+			EngineHost.ReleaseAll();
+			Assert.True(menu.coopButton.gameObject.activeSelf);
+
+			var choices = new (Func<MainMenuManager, UIButton> button, GameType type, string scene)[] {
+				(m => m.coopButton, GameType.Coop, MenuScenes.SaveRoom),
+				(m => m.versusButton, GameType.PvP, LevelNames.PlayerSelect),
+				(m => m.raceButton, GameType.Racing, LevelNames.PlayerSelect),
+				(m => m.singlePlayerButton, GameType.Platformer, MenuScenes.SaveRoom)
+			};
+			foreach (var choice in choices) {
+				// Back on the main menu, the buttons show without a start press.
+				Application.LoadLevel(LevelNames.MainMenu);
+				EngineHost.Step(2);
+				var button = choice.button(Object.FindObjectOfType<MainMenuManager>()).gameObject;
+				loads = 0;
+				NGUIHost.Click(button);
+				NGUIHost.Click(button);
+				EngineHost.Run(1f);
+
+				Assert.Equal(choice.scene, Application.loadedLevelName);
+				Assert.Equal(choice.type, AppManager.gameType);
+				Assert.Equal(1, loads);
+			}
 		}
 	}
 }

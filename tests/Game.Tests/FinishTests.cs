@@ -160,8 +160,6 @@ namespace Game.Tests
 		{
 			Scenes.RegisterMainMenu();
 			var app = Scenes.BuildApp();
-			// The asteroid scene's camera.
-			Scenes.BuildCamera();
 			var screens = FinishScenes.AddEndScreens(AppManager.Gui);
 			AppManager.SaveData.NewGame(GameModes.SpeedRun, 0, GameDifficulty.Hard);
 			AppManager.CurrentSave.GameStats.totalTimeInGame = 3600f;

@@ -27,6 +27,7 @@ namespace Game.Tests
 			Seltemex.JumpJetRex.GameManager.activeGhostRuns.Clear();
 			Seltemex.JumpJetRex.GameManager.selectedGhosts.Clear();
 			Seltemex.JumpJetRex.GameManager.autoLoadGhost = true;
+			Seltemex.JumpJetRex.MainMenuManager.waitingForStartPress = true;
 			// The camera is the scene's: none is left from an earlier test.
 			Seltemex.JumpJetRex.AppManager.Camera = null;
 		}

@@ -50,8 +50,8 @@ namespace Game.Tests
 				exit = Level.WarpDoor(new Vector3(4, 0, 0), null);
 				entry = Level.WarpDoor(new Vector3(1, 0, 0), exit.transform);
 			}, () => {
+				Scenes.ChooseOnMainMenu(menu => menu.coopButton);
 				pads = Level.Join(3);
-				AppManager.gameType = GameType.Coop;
 			});
 			var players = AppManager.Players.instances;
 			Assert.Equal(3, players.Count);
@@ -301,8 +301,8 @@ namespace Game.Tests
 			Level.Play(Level.Timed, () => {
 				ring = Level.Ring(new Vector3(1, 0.5f, 0));
 			}, () => {
+				Scenes.ChooseOnMainMenu(menu => menu.coopButton);
 				pads = Level.Join(2);
-				AppManager.gameType = GameType.Coop;
 			});
 			foreach (var pad in pads) {
 				pad.Press(InputControlType.DPadRight);

@@ -68,12 +68,12 @@ namespace Game.Tests
 		[Fact]
 		public void S5_SettingsMenuBindsKeyAndRevertsResolution()
 		{
+			Scenes.RegisterMainMenu();
 			Scenes.BuildApp();
-			Scenes.BuildCamera();
 			var menu = MenuScenes.AddSettingsMenu(AppManager.Gui);
 			// Esc on the main menu opens the title pause.
-			new GameObject("MainMenu").AddComponent<MainMenuManager>();
-			EngineHost.Step();
+			Application.LoadLevel(LevelNames.MainMenu);
+			EngineHost.Step(2);
 			EngineHost.Press(KeyCode.Escape);
 			EngineHost.Step();
 			EngineHost.ReleaseAll();
@@ -155,7 +155,6 @@ namespace Game.Tests
 		public void S7_MessageDialogBackClosesOnlyTheDialog()
 		{
 			Scenes.BuildApp();
-			Scenes.BuildCamera();
 			var dialog = MenuScenes.AddMessageDialog(AppManager.Gui);
 			var below = MenuScenes.AddModeChooser(AppManager.Gui);
 			AppManager.Gui.ShowNGUI<NGUI_GameModeChooserGui>();
@@ -186,7 +185,6 @@ namespace Game.Tests
 		public void MessageDialogShownAgainConfirmsOnceAndTimesOutInRealTime()
 		{
 			Scenes.BuildApp();
-			Scenes.BuildCamera();
 			var dialog = MenuScenes.AddMessageDialog(AppManager.Gui);
 			int confirmed = 0, cancelled = 0;
 			for (int i = 0; i < 2; i++) {

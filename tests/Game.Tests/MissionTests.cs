@@ -136,18 +136,21 @@ namespace Game.Tests
 		{
 			var rex = MissionHost.Start(LevelNames.FlowRider, Vector3.zero);
 			var red = new ColorPalletteData { name = "Red", mid1 = new PaletteColor { c32 = new Color32(200, 0, 0, 255) } };
-			AppManager.Palettes.SetPalletteList(new[] { red });
+			var blue = new ColorPalletteData { name = "Blue", mid2 = new PaletteColor { c32 = new Color32(0, 0, 200, 255) } };
+			AppManager.Palettes.SetPalletteList(new[] { red, blue });
 			AppManager.CurrentSave.Skins.player2 = new PlayerSkin {
-				playerId = 1, body = new BodyPalletteData("Red", "Red"), boots = red, jets = red
+				playerId = 1, body = new BodyPalletteData("Red", "Red"), boots = blue, jets = red
 			};
 
 			rex.api.LoadSkinForPlayer(1);
 
 			Assert.Equal("Seltemex/PalletteSwapper", rex.material.shader.name);
 			Assert.Same(rex.material, rex.bodySprite.GetComponent<Renderer>().material);
-			Assert.Same(AppManager.Palettes.GetSwapTexture("Red", "Red", "Red", "Red"), rex.material.GetTexture("_PaletteTex"));
-			Assert.Equal(red.mid1.c32, (Color32)((Texture2D)rex.material.GetTexture("_PaletteTex")).GetPixel(
-				AppManager.Palettes.bodyColorMid1.b, AppManager.Palettes.bodyColorMid1.g));
+			var texture = (Texture2D)rex.material.GetTexture("_PaletteTex");
+			Assert.Same(AppManager.Palettes.GetSwapTexture("Red", "Red", "Blue", "Red"), texture);
+			var palettes = AppManager.Palettes;
+			Assert.Equal(red.mid1.c32, (Color32)texture.GetPixel(palettes.bodyColorMid1.b, palettes.bodyColorMid1.g));
+			Assert.Equal(blue.mid2.c32, (Color32)texture.GetPixel(palettes.bootsColorLight.b, palettes.bootsColorLight.g));
 		}
 
 		[Fact]

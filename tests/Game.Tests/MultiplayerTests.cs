@@ -16,12 +16,9 @@ namespace Game.Tests
 		public void P1_PadsJoinInThePlayerSelectRoomAndTheDoorOpensTheLobby()
 		{
 			Versus.BuildApp();
-			// The menu that leads here picks versus play.
-			AppManager.gameType = GameType.PvP;
 			Versus.RegisterPlayerSelect();
 			EngineHost.RegisterScene(LevelNames.PvPLobby, () => { });
-			Application.LoadLevel(LevelNames.PlayerSelect);
-			EngineHost.Step();
+			Scenes.ChooseOnMainMenu(menu => menu.versusButton);
 			var room = Object.FindObjectOfType<PlayerSelectRoomManager>();
 			var pad1 = Versus.Pad();
 			var pad2 = Versus.Pad();
@@ -223,9 +220,9 @@ namespace Game.Tests
 		public void P9_CoopHitMakesAZombieTheLastHitRespawnsBothAndARingNeedsBoth()
 		{
 			Versus.BuildApp();
+			// Co-op from the main menu; the save door and the Player Select room lead here.
+			Scenes.ChooseOnMainMenu(menu => menu.coopButton);
 			var pads = Versus.Join(2);
-			// The save door and the Player Select room lead here in co-op.
-			AppManager.gameType = GameType.Coop;
 			RingControlScript ring = null;
 			Scenes.RegisterLevel(LevelNames.Tutorial, Vector3.zero, () => ring = Level.Ring(new Vector3(1, 0.5f, 0)));
 			Application.LoadLevel(LevelNames.Tutorial);

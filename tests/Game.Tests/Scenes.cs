@@ -13,12 +13,13 @@ namespace Game.Tests
 	{
 		/// <summary>
 		/// The app prefab: AppManager with its parts as children (GuiManager with the screens shown
-		/// from any scene and the floaty prefab, PlayersManager, PaletteManager, DebugOptions, the
-		/// debug GUI, the screen fader). Its Awake boots the app. The camera is the scene's
-		/// (BuildCamera).
+		/// from any scene and the floaty prefab, PlayersManager, PaletteManager with the art's key
+		/// colours, DebugOptions, the debug GUI, the screen fader). Its Awake boots the app in the
+		/// first scene, which holds only its camera; each scene holds its own (BuildCamera).
 		/// </summary>
 		public static AppManager BuildApp()
 		{
+			BuildCamera();
 			var app = new GameObject("App");
 			app.SetActive(false);
 
@@ -45,7 +46,18 @@ namespace Game.Tests
 			gui.prefabs = new GuiPrefabs { FloatyPrefab = floaty.transform };
 
 			Child(app, "Players").AddComponent<PlayersManager>();
-			Child(app, "Palettes").AddComponent<PaletteManager>();
+			var palettes = Child(app, "Palettes").AddComponent<PaletteManager>();
+			// Each key colour's blue and green pick its own block of the lookup texture.
+			palettes.bodyColorMid1 = new Color32(0, 20, 20, 255);
+			palettes.bodyColorMid2 = new Color32(0, 20, 60, 255);
+			palettes.bodyColorDark = new Color32(0, 20, 100, 255);
+			palettes.bodyColorLight = new Color32(0, 20, 140, 255);
+			palettes.bellyColorLight = new Color32(0, 60, 20, 255);
+			palettes.bellyColorDark = new Color32(0, 60, 60, 255);
+			palettes.bootsColorLight = new Color32(0, 100, 20, 255);
+			palettes.bootsColorDark = new Color32(0, 100, 60, 255);
+			palettes.jetsColorLight = new Color32(0, 140, 20, 255);
+			palettes.jetsColorDark = new Color32(0, 140, 60, 255);
 			Child(app, "DebugOptions").AddComponent<DebugOptions>();
 			Child(app, "DebugGui").AddComponent<DebugGuiScript>();
 			var fader = Child(app, "ScreenFader");
@@ -110,9 +122,46 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The main menu scene: the camera, the title with its start button and animated logo.
+		/// The main menu scene: the camera and the menu with a button for each game type; single
+		/// player and co-op lead to the save room.
 		/// </summary>
 		public static void RegisterMainMenu()
+		{
+			EngineHost.RegisterScene(LevelNames.MainMenu, () => {
+				BuildCamera();
+				var menu = new GameObject("MainMenu");
+				menu.SetActive(false);
+				var manager = menu.AddComponent<MainMenuManager>();
+				manager.saveRoomScene = MenuScenes.SaveRoom;
+				manager.singlePlayerButton = Child(menu, "SinglePlayer").AddComponent<UIButton>();
+				manager.coopButton = Child(menu, "Coop").AddComponent<UIButton>();
+				manager.versusButton = Child(menu, "Versus").AddComponent<UIButton>();
+				manager.raceButton = Child(menu, "Race").AddComponent<UIButton>();
+				menu.SetActive(true);
+			});
+		}
+
+		/// <summary>
+		/// Picks the game type as a player does: on the main menu, OK shows the buttons and the
+		/// button clicked loads its scene.
+		/// </summary>
+		public static void ChooseOnMainMenu(System.Func<MainMenuManager, UIButton> button)
+		{
+			RegisterMainMenu();
+			Application.LoadLevel(LevelNames.MainMenu);
+			EngineHost.Step(2);
+			EngineHost.Press(KeyCode.Return);
+			EngineHost.Step();
+			EngineHost.ReleaseAll();
+			NGUIHost.Click(button(Object.FindObjectOfType<MainMenuManager>()).gameObject);
+			EngineHost.Run(1f);
+		}
+
+		/// <summary>
+		/// The main menu scene as a title: the camera, the title with its start button and
+		/// animated logo.
+		/// </summary>
+		public static void RegisterTitle()
 		{
 			EngineHost.RegisterScene(LevelNames.MainMenu, () => {
 				BuildCamera();

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Seltemex.JumpJetRex {
 /// <summary>
 /// Main menu: Start or Escape opens the title pause (settings, quit); while it waits for the start
-/// press, OK starts player 1's single-player game in the save-slot room.
+/// press, OK shows the menu's buttons. Single player and co-op go to the save-slot room, versus and
+/// race to the Player Select room.
 /// </summary>
 public class MainMenuManager : GameBehavior {
 
@@ -17,9 +18,19 @@ public class MainMenuManager : GameBehavior {
 	/// </summary>
 	public string saveRoomScene;
 
+	public UIButton singlePlayerButton;
+	public UIButton coopButton;
+	public UIButton versusButton;
+	public UIButton raceButton;
+
 	bool isStarting;
 
 	void Start() {
+		EventDelegate.Add(singlePlayerButton.onClick, () => StartGame(GameType.Platformer, saveRoomScene));
+		EventDelegate.Add(coopButton.onClick, () => StartGame(GameType.Coop, saveRoomScene));
+		EventDelegate.Add(versusButton.onClick, () => StartGame(GameType.PvP, LevelNames.PlayerSelect));
+		EventDelegate.Add(raceButton.onClick, () => StartGame(GameType.Racing, LevelNames.PlayerSelect));
+		ShowButtons(!waitingForStartPress);
 		AppManager.ScreenFader.FadeFromBlack();
 	}
 
@@ -31,11 +42,25 @@ public class MainMenuManager : GameBehavior {
 			AppManager.Gui.ShowNGUI<NGUI_TitlePause>();
 		} else if (waitingForStartPress && AppManager.MenuInputs.WasOkPressed) {
 			waitingForStartPress = false;
-			isStarting = true;
-			AppManager.gameType = GameType.Platformer;
-			Sounds.Play(Sounds.Fx_StartChime);
-			AppManager.ScreenFader.FadeToBlack(0.5f, () => AppManager.LoadLevel(saveRoomScene));
+			ShowButtons(true);
 		}
+	}
+
+	void ShowButtons(bool value) {
+		singlePlayerButton.gameObject.SetActive(value);
+		coopButton.gameObject.SetActive(value);
+		versusButton.gameObject.SetActive(value);
+		raceButton.gameObject.SetActive(value);
+	}
+
+	void StartGame(GameType type, string scene) {
+		if (isStarting) {
+			return;
+		}
+		isStarting = true;
+		AppManager.gameType = type;
+		Sounds.Play(Sounds.Fx_StartChime);
+		AppManager.ScreenFader.FadeToBlack(0.5f, () => AppManager.LoadLevel(scene));
 	}
 }
 }
