@@ -44,15 +44,14 @@ static class Program
 				} else {
 					Console.WriteLine("No button on screen: " + name);
 				}
-				EngineHost.Step();
-				continue;
-			}
-			foreach (string name in line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
-				KeyCode key;
-				if (Enum.TryParse(name, out key)) {
-					EngineHost.Press(key);
-				} else {
-					Console.WriteLine("Unknown key: " + name);
+			} else {
+				foreach (string name in line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+					KeyCode key;
+					if (Enum.TryParse(name, out key)) {
+						EngineHost.Press(key);
+					} else {
+						Console.WriteLine("Unknown key: " + name);
+					}
 				}
 			}
 			EngineHost.Step();
