@@ -141,6 +141,7 @@ public class NGUI_PvPGameGui : GuiBehavior {
 			{
 				player1Border.bottomAnchor.Set(0f,0);
 				player2Border.bottomAnchor.Set(0f,0);
+				player2Border.gameObject.SetActive(true);
 				player3Border.gameObject.SetActive(false);
 				player4Border.gameObject.SetActive(false);
 			}
@@ -149,6 +150,7 @@ public class NGUI_PvPGameGui : GuiBehavior {
 				player2Border.leftAnchor.Set(0.5f,0);
 				player2Border.bottomAnchor.Set(0.5f,0);
 				player4Border.leftAnchor.Set(0.5f,0);
+				player2Border.gameObject.SetActive(true);
 				player3Border.gameObject.SetActive(true);
 				player4Border.gameObject.SetActive(numPlayers >= 4);
 			}

@@ -21,7 +21,7 @@ public class RaceModeManager : GameBehavior {
     /// <summary>
     /// Any place past third gets this, and a player that did not finish gets zero.
     /// </summary>
-    public int points4th = 7;
+    public int points4th = 1;
 
     Dictionary<PlayerScript, CheckpointPlatformScript> checkpointsByPlayer = new Dictionary<PlayerScript, CheckpointPlatformScript>();
     Dictionary<PlayerScript, List<RingControlScript>> ringsByPlayer = new Dictionary<PlayerScript, List<RingControlScript>>();

@@ -97,7 +97,9 @@ namespace Game.Tests
 		public void P3_RoundsEndAtTheTargetAndFiveWinsEndTheMatch()
 		{
 			Versus.BuildApp();
-			var pads = Versus.Join(2);
+			var pads = Versus.Join(3);
+			// Player 3 left in the Player Select room: the slot stays, empty.
+			AppManager.Players.RemovePlayer(AppManager.Players.Player3);
 			Versus.RegisterLobby();
 			Versus.RegisterArena(LevelNames.PvPDeathMatch_Blasteroid, mode => mode.AddComponent<PvP_DeathMatchManager>().targetScore = 1);
 			Versus.StartArena(LevelNames.PvPDeathMatch_Blasteroid);
@@ -222,11 +224,14 @@ namespace Game.Tests
 			Versus.BuildApp();
 			// Co-op from the main menu; the save door and the Player Select room lead here.
 			Scenes.ChooseOnMainMenu(menu => menu.coopButton);
-			var pads = Versus.Join(2);
+			// Player 3 left in the Player Select room; the level starts all the same, with its music.
+			var pads = Versus.Join(3);
+			AppManager.Players.RemovePlayer(AppManager.Players.Player3);
 			RingControlScript ring = null;
 			Scenes.RegisterLevel(LevelNames.Tutorial, Vector3.zero, () => ring = Level.Ring(new Vector3(1, 0.5f, 0)));
 			Application.LoadLevel(LevelNames.Tutorial);
 			EngineHost.Run(4f);
+			Assert.Equal(Sounds.Music_Level_01, Sounds.CurrentMusic);
 			var p1 = AppManager.Players.Player1.Instance;
 			var p2 = AppManager.Players.Player2.Instance;
 			Assert.NotNull(p2);
@@ -261,9 +266,13 @@ namespace Game.Tests
 		public void P4_DeathMatchScoresAShotKillButNotAHazard()
 		{
 			Versus.BuildApp();
-			var pads = Versus.Join(2);
 			Versus.RegisterArena(LevelNames.PvPDeathMatch_Blasteroid, mode => mode.AddComponent<PvP_DeathMatchManager>());
+			// A round played alone hides the second player's panel; with two it shows again.
+			Versus.Join(1);
+			Versus.StartArena(LevelNames.PvPDeathMatch_Blasteroid);
+			var pads = Versus.Join(2);
 			var manager = Versus.StartArena(LevelNames.PvPDeathMatch_Blasteroid);
+			Assert.True(Object.FindObjectOfType<NGUI_PvPGameGui>().player2Border.gameObject.activeSelf);
 			var p1 = AppManager.Players.Player1.Instance;
 			var p2 = AppManager.Players.Player2.Instance;
 			Versus.Wake(pads[1]);

@@ -16,7 +16,7 @@ namespace Game.Tests
 		{
 			Versus.BuildApp();
 			Race.BuildScreens(AppManager.Gui);
-			var pads = Versus.Join(3);
+			var pads = Versus.Join(4);
 			Race.RegisterLobby();
 			Race.RegisterLoader();
 			Application.LoadLevel(LevelNames.PvPRaceLobby);
@@ -31,8 +31,8 @@ namespace Game.Tests
 			EngineHost.Run(2f);
 			pads[0].Release(InputControlType.DPadUp);
 
-			// Points after each race: player 3 is left running in race 2 and gets nothing.
-			int[][] totals = { new[] { 7, 5, 3 }, new[] { 14, 10, 3 }, new[] { 21, 15, 6 }, new[] { 28, 20, 9 } };
+			// Points after each race: player 4 is left running in race 2 and gets nothing.
+			int[][] totals = { new[] { 7, 5, 3, 1 }, new[] { 14, 10, 6, 1 }, new[] { 21, 15, 9, 2 }, new[] { 28, 20, 12, 3 } };
 			for (int race = 1; race <= 4; race++) {
 				Assert.Equal(LevelNames.PvPRaceLoader, Application.loadedLevelName);
 				EngineHost.Run(6f);
@@ -40,31 +40,32 @@ namespace Game.Tests
 				Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "EggRace" + race);
 				Assert.Null(Object.FindObjectOfType<GameManager>());
 				var racers = AppManager.Players.instances.ToList();
-				Assert.Equal(3, racers.Count);
+				Assert.Equal(4, racers.Count);
 				// Each racer has a ring and a door of their own.
-				Assert.Equal(3, Object.FindObjectsOfType<RingControlScript>().Length);
-				Assert.Equal(3, Object.FindObjectsOfType<StarDoorScript>().Length);
+				Assert.Equal(4, Object.FindObjectsOfType<RingControlScript>().Length);
+				Assert.Equal(4, Object.FindObjectsOfType<StarDoorScript>().Length);
 
 				var finish = Object.FindObjectOfType<FinishSpinnerScript>();
 				Race.Cross(finish, racers[0]);
 				Race.Cross(finish, racers[1]);
+				Race.Cross(finish, racers[2]);
 				if (race == 2) {
 					EngineHost.Run(9f);
-					Assert.Equal(2, Object.FindObjectOfType<RaceModeManager>().finishedPlayers.Count);
+					Assert.Equal(3, Object.FindObjectOfType<RaceModeManager>().finishedPlayers.Count);
 					EngineHost.Run(1.5f);
 				} else {
-					Race.Cross(finish, racers[2]);
+					Race.Cross(finish, racers[3]);
 				}
 				EngineHost.Run(4f);
 
 				var results = Assert.IsType<NGUI_PvPRaceResults>(AppManager.Gui.ActiveGui);
-				Assert.Equal(new[] { "Player 1", "Player 2", "Player 3" },
+				Assert.Equal(new[] { "Player 1", "Player 2", "Player 3", "Player 4" },
 					results.GetComponentsInChildren<NGUI_PvPRaceResults_Renderer>().Select(r => r.nameText.text));
 				Race.Ok();
 				EngineHost.Run(4f);
 
 				var standings = Assert.IsType<NGUI_PvPRaceStandings>(AppManager.Gui.ActiveGui);
-				for (int i = 0; i < 3; i++) {
+				for (int i = 0; i < 4; i++) {
 					Assert.Equal(totals[race - 1][i], PvPGameManager.GetMatchScore(i).value);
 				}
 				var rows = standings.GetComponentsInChildren<NGUI_PvPRaceStandings_Renderer>();
