@@ -505,13 +505,13 @@ public class PvPGameManager : GameBehavior
 		if (score != null)
 		{
 			score.value += value;
-			UpdateWarpScore(player);
 			// The score is clamped to the target so the display never shows more than the goal.
 			if (targetScore > 0 && score.value >= targetScore)
 			{
 				score.value = targetScore;
 				EndGame();
 			}
+			UpdateWarpScore(player);
 		}
 	}
 

@@ -92,8 +92,8 @@ public class PvPGameModes
 	public static PvPLevelData GetRandomMap(string mode)
 	{
 		var maps = GetMaps(mode);
-		// The int max is exclusive, so the last map in each list is never chosen at random.
-		return maps[Random.Range(0, maps.Count - 1)];
+		// The int max is exclusive, so a trailing placeholder ("???") is never chosen at random.
+		return maps[Random.Range(0, maps[maps.Count - 1].sceneName == null ? maps.Count - 1 : maps.Count)];
 	}
 
 
