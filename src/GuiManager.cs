@@ -146,6 +146,7 @@ public class GuiManager : Seltemex.JumpJetRex.GameBehavior {
 	/// </summary>
 	public void ShowPrevGui() {
 		if (prevGui != null) {
+			if (activeGui != null) SetActive(activeGui, false);
 			activeGui = prevGui;
 			activeGui.IsActive = true;
 			prevGui = null;

@@ -219,6 +219,11 @@ namespace Game.Tests
 			Assert.Equal(Sounds.Music_Level_02, second.name);
 			Assert.Equal(Sounds.MusicMaster, second.Volume, 4);
 			Assert.Equal(Sounds.Music_Level_02, Sounds.CurrentMusic);
+
+			// The music slider mixes the master with the track's own volume.
+			Sounds.PlayMusic(Sounds.Music_Level_03, 0.5f);
+			Sounds.MusicMaster = 0.5f;
+			Assert.Equal(0.25f, MasterAudio.GetGroupVolume(Sounds.Music_Level_03), 4);
 		}
 
 		[Fact]
@@ -298,6 +303,8 @@ namespace Game.Tests
 			var far = new GameObject("Far").transform;
 			far.position = new Vector3(-4, 0, 0);
 			Assert.Same(near, GameUtils.GetClosest(target, new List<Transform> { far, near }));
+			VectorUtils.SetRotationZ(90, far);
+			Assert.Equal(90f, far.eulerAngles.z, 3);
 
 			// A hit-stop waits in real time while the game's time stands still.
 			Scenes.BuildApp();

@@ -62,6 +62,18 @@ namespace Game.Tests
 			AppManager.CurrentSave.HasCompletedStory1 = true;
 			PressOkOnTitle();
 			Assert.Equal(LevelNames.RexsRoom, Application.loadedLevelName);
+
+			// An OK press and then a touch on the start button start the game once.
+			string log = GalaxyScene.Capture(() => {
+				Application.LoadLevel(LevelNames.MainMenu);
+				EngineHost.Step();
+				EngineHost.Press(KeyCode.Return);
+				EngineHost.Step();
+				EngineHost.ReleaseAll();
+				EngineHost.Click(Object.FindObjectOfType<TitleScreenManager>().startButton.gameObject);
+				EngineHost.Run(2f);
+			});
+			Assert.Equal(1, GalaxyScene.Count(log, "[AppManager] LoadLevel " + LevelNames.RexsRoom));
 		}
 
 		[Fact]

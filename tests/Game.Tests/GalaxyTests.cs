@@ -27,6 +27,9 @@ namespace Game.Tests
 				EngineHost.Run(2f);
 				Assert.Same(GalaxyScene.Planet(LevelNames.FlowRider), GalaxyManager.instance.galaxyGui.CurrentPlanet);
 				Assert.False(File.Exists(savePath));
+				// The background's far layer stays in view as the camera follows the ship.
+				var bg1 = UnityEngine.Object.FindObjectOfType<GalaxyBgScript>().bg1;
+				Assert.True(Vector2.Distance(bg1.position, AppManager.Camera.transform.position) < 0.5f);
 
 				GalaxyScene.Tap(KeyCode.Return);
 				GalaxyScene.Tap(KeyCode.Return);
@@ -422,6 +425,9 @@ namespace Game.Tests
 			manager.homeBase = planets[0];
 			manager.asteroid = Scenes.Child(managerGo, "Asteroid").transform;
 			manager.GalaxyBg = Scenes.Child(managerGo, "Bg");
+			var bg = manager.GalaxyBg.AddComponent<GalaxyBgScript>();
+			bg.bg0 = Scenes.Child(bg.gameObject, "Bg0").transform;
+			bg.bg1 = Scenes.Child(bg.gameObject, "Bg1").transform;
 
 			foreach (var planet in planets) {
 				planet.gameObject.SetActive(true);

@@ -35,6 +35,16 @@ namespace Game.Tests
 			EngineHost.ReleaseAll();
 			var modes = Assert.IsType<NGUI_GameModeChooserGui>(AppManager.Gui.ActiveGui);
 			EngineHost.Step();
+			// Cancel tells a caller that listens, and OK on the door opens the chooser again.
+			int cancelled = 0;
+			modes.cancelled = () => cancelled++;
+			NGUIHost.Click(modes.cancelButton.gameObject);
+			Assert.Equal(1, cancelled);
+			EngineHost.Press(KeyCode.Return);
+			EngineHost.Step();
+			EngineHost.ReleaseAll();
+			Assert.Same(modes, AppManager.Gui.ActiveGui);
+			EngineHost.Step();
 			NGUIHost.Click(modes.speedRunnerButton.gameObject);
 			Assert.Same(difficulty, AppManager.Gui.ActiveGui);
 			EngineHost.Step();
@@ -179,6 +189,11 @@ namespace Game.Tests
 
 			Assert.Equal(1, closed);
 			Assert.Same(below, AppManager.Gui.ActiveGui);
+
+			// Back one step to the dialog: the screen shown now goes off.
+			AppManager.Gui.ShowPrevGui();
+			Assert.Same(dialog, AppManager.Gui.ActiveGui);
+			Assert.False(below.gameObject.activeSelf);
 		}
 
 		[Fact]

@@ -23,7 +23,7 @@ namespace Seltemex.JumpJetRex
 			transform.position = new Vector2(x, y);
 			x = camera.distanceX * .03f;
 			y = camera.distanceY * .03f;
-			bg1.transform.position = new Vector2(x, y);
+			bg1.transform.localPosition = new Vector2(x, y);
 		}
 	}
 }

@@ -45,7 +45,11 @@ namespace Seltemex.JumpJetRex {
 			EventDelegate.Add(speedRunnerButton.GetComponent<UIEventTrigger>().onSelect, OnSpeedrunSelected);
 			EventDelegate.Add(speedRunnerButton.GetComponent<UIEventTrigger>().onHoverOver, OnSpeedrunSelected);
 
-			EventDelegate.Add(cancelButton.onClick, Close);
+			EventDelegate.Add(cancelButton.onClick, () =>
+			{
+				Close();
+				Dispatch(cancelled);
+			});
 			EventDelegate.Add(cancelButton.GetComponent<UIEventTrigger>().onSelect, OnCancelSelected);
 			EventDelegate.Add(cancelButton.GetComponent<UIEventTrigger>().onHoverOver, OnCancelSelected);
 

@@ -95,6 +95,7 @@ namespace Seltemex.JumpJetRex {
 		/// </summary>
 		static StringHash<float> volumeBySounds = new StringHash<float>();
 		static string currentMusic = null;
+		static float currentMusicVolume = 1;
 
         /// <summary>
         /// Index 0 is "None", so a picked index lines up with a track only from 1 on.
@@ -123,7 +124,7 @@ namespace Seltemex.JumpJetRex {
 			set {
 				musicMaster = value;
 				if(currentMusic != null)
-					MasterAudio.SetGroupVolume(currentMusic, value);
+					MasterAudio.SetGroupVolume(currentMusic, MixedVolume(currentMusic, currentMusicVolume, value));
 			}
 		}
 
@@ -164,6 +165,7 @@ namespace Seltemex.JumpJetRex {
 					MasterAudio.PlaySound(type, v);
 				}
 				currentMusic = type;
+				currentMusicVolume = volume;
 			}
 			catch (Exception ex)
 			{
@@ -200,6 +202,7 @@ namespace Seltemex.JumpJetRex {
 
 		public static void FadeMusicTo(float volume = 1, float duration = 1) {
 			if(currentMusic != null) {
+				currentMusicVolume = volume;
 				MasterAudio.FadeSoundGroupToVolume(currentMusic, MixedVolume(currentMusic, volume, musicMaster), duration);
 			}
 		}

@@ -48,6 +48,7 @@ public class TitleScreenManager : MonoBehaviour {
 	}
 
     void StartGame() {
+        if (isStarting) return;
         isStarting = true;
         StartCoroutine(_StartGame());
     }

@@ -40,9 +40,9 @@ namespace Seltemex.Libs {
 		}
 
 		public static void SetRotationZ(float value, Transform transform) {
-			var vec = transform.rotation;
+			var vec = transform.eulerAngles;
 			vec.z = value;
-			transform.rotation = vec;
+			transform.eulerAngles = vec;
 		}
 
 		/// <summary>
