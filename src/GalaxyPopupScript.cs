@@ -148,7 +148,7 @@ public class GalaxyPopupScript : GameBehavior {
 			// and stores it in the save.
 			Highscores.GetOwnScore(level.name, delegate(HighscoreEntry entry) {
 				if (entry == null) return;
-                rankText.text = entry.rank + "";
+                if (activePlanet == planet) rankText.text = entry.rank + "";
                 AppManager.CurrentSave.SetLevelRank(entry.rank, level);
             });
 		}

@@ -101,8 +101,8 @@ public class RexClosetScript : GameBehavior {
 
                 // Boot particles follow the new jet colours so the preview matches.
                 var palette = activePlayer.model.skin.jets;
-                bootParticlesLeft.startColor = palette.light.c32;
-                bootParticlesRight.startColor = palette.mid1.c32;
+                bootParticlesLeft.startColor = palette.mid1.c32 + new Color(0, 0, 0, 1);
+                bootParticlesRight.startColor = palette.mid2.c32 + new Color(0, 0, 0, 1);
             }
         }
     }

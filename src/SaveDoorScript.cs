@@ -46,7 +46,7 @@ public class SaveDoorScript : GameBehavior {
       else if (saveFile.gameMode == GameModes.SpeedRun)
         progressText.text = Language.Get("SPEEDRUN TITLE", progressText);
 
-      timeText.text = GameUtils.FormatTime(saveFile.stats.totalTimeInGame, "HH:mm:ss");
+      timeText.text = ((int)(saveFile.stats.totalTimeInGame / 3600)).ToString("00") + GameUtils.FormatTime(saveFile.stats.totalTimeInGame, ":mm:ss");
 
       easyLabel.SetActive(saveFile.difficulty == GameDifficulty.Easy);
       normalLabel.SetActive(saveFile.difficulty == GameDifficulty.Hard);

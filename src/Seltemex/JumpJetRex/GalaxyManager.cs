@@ -487,14 +487,12 @@ namespace Seltemex.JumpJetRex
             // load. Update also stops reading input while it is true.
             isLoadingLevel = true;
 
-            // Saves before the fade, so the position written in the callback below stays in memory
-            // until the next save.
-            AppManager.Save();
             AppManager.ScreenFader.FadeToBlack(0.5f, () =>
             {
                 // Store the current planet
                 save.GalaxyState.xPos = shipScript.transform.position.x;
                 save.GalaxyState.yPos = shipScript.transform.position.y;
+                AppManager.Save();
 
                 // Clear ghosts
                 GameManager.selectedGhosts.Clear();

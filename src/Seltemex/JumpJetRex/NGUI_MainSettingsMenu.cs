@@ -133,14 +133,12 @@ namespace Seltemex.JumpJetRex
 
 			if (resChanged) {
 				ShowPanel(confirmResPanel.gameObject);
-				// These handlers are added with += on every apply that changes the resolution, so
-				// repeated applies stack them.
-				confirmResPanel.applyClicked += () => {
+				confirmResPanel.applyClicked = () => {
 					oldSettings = null;
 					AppManager.Save();
 					Close();
 				};
-				confirmResPanel.revertClicked += () => {
+				confirmResPanel.revertClicked = () => {
 					ShowPanel(mainPanel.gameObject);
 					// Rolls back to the pre-change values; Settings then takes a fresh snapshot
 					// from the reverted state.

@@ -57,6 +57,7 @@ namespace Seltemex.JumpJetRex
                 alpha += Time.deltaTime * 2;
                 yield return null;
             }
+            continueButton.AlphaTextfields(1);
         }
 
 

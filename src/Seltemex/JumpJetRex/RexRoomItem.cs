@@ -47,7 +47,7 @@ namespace Seltemex.JumpJetRex
 				while(i-- > 0)
 				{
 					tk2dSprite s = sprites[i];
-					s.color = new Color(s.color.r, s.color.g, s.color.b, value);
+					s.color = new Color(s.color.r, s.color.g, s.color.b, alpha);
 				}
 
 				tk2dClippedSprite[] clippedSprites = GetComponentsInChildren<tk2dClippedSprite>();
@@ -55,7 +55,7 @@ namespace Seltemex.JumpJetRex
 				while(i-- > 0)
 				{
 					tk2dClippedSprite s = clippedSprites[i];
-					s.color = new Color(s.color.r, s.color.g, s.color.b, value);
+					s.color = new Color(s.color.r, s.color.g, s.color.b, alpha);
 				}
 				
 			}

@@ -20,8 +20,8 @@ namespace Seltemex.JumpJetRex {
       // Seconds become milliseconds, and the truncation to int drops fractions and limits the
       // value to about 24 days.
       var t = new TimeSpan(0, 0, 0, 0, (int)(totalTimeInGame * 1000));
-      // Formatting as a DateTime wraps at 24 hours, so 25 hours shows as 01:00:00.
-      timeText.text = new DateTime(t.Ticks).ToString("HH:mm:ss");
+      // Whole hours go in front, as a DateTime wraps at 24 hours; 25 hours shows as 25:00:00.
+      timeText.text = ((int)t.TotalHours).ToString("00") + new DateTime(t.Ticks).ToString(":mm:ss");
     }
   }
 }

@@ -69,6 +69,7 @@ namespace Seltemex.JumpJetRex
                 alpha += Time.deltaTime * 2;
                 yield return null;
             }
+            continueButton.AlphaTextfields(1);
         }
 
         //Post the score for this run.
