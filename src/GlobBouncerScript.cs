@@ -64,8 +64,8 @@ public class GlobBouncerScript : GameBehavior {
             Explode();
         } else if (obj.CompareTag(GameTags.KillJets)) {
             JetshotScript jetShot = obj.GetComponentInParent<JetshotScript>();
-            // Hits from an already exploding shot are ignored.
-            if (jetShot != null && jetShot.IsExploding) {
+            // Hits from no shot or from an already exploding shot are ignored.
+            if (jetShot == null || jetShot.IsExploding) {
                 return;
             }
             Sounds.Play(Sounds.Fx_BossHit, 1f, 0f, 1f);
@@ -116,7 +116,7 @@ public class GlobBouncerScript : GameBehavior {
             float angle = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
             // Changes within 0.1 seconds of a bounce only squish, so one contact is not counted
             // twice.
-            if (prevAngle != angle && Mathf.Abs(prevAngle - angle) > 1f) {
+            if (prevAngle != angle && Mathf.Abs(Mathf.DeltaAngle(prevAngle, angle)) > 1f) {
                 if (GameManager.Time - lastBounceTime > 0.1f) {
                     numBounces++;
                     if (numBounces > maxBounces) {

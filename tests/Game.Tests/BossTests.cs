@@ -111,6 +111,11 @@ namespace Game.Tests
 			Assert.Equal(6.5f, boss.health);
 			EngineHost.Run(1f);
 			Assert.False(first);
+
+			// Back to normal, it attacks with a roar: one roar, though its short clips end well
+			// within the roar's two seconds.
+			EngineHost.Run(4f);
+			Assert.Single(MasterAudio.Played, s => s.name == Sounds.Fx_YetiRoar);
 		}
 
 		[Fact]
@@ -344,7 +349,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The yeti prefab: its animated view with the flasher, and the body, face, hand, corpse and
-		/// slam colliders.
+		/// slam colliders; the arena's ice block volley and icicles (none loaded here).
 		/// </summary>
 		public static Seltemex.JumpJetRex.Boss2.Boss2 Boss2(Vector3 position)
 		{
@@ -362,6 +367,8 @@ namespace Game.Tests
 			boss.handCollider = Dispatcher(go, "Hand");
 			boss.corpseCollider = Dispatcher(go, "Corpse");
 			boss.slamCollider = Dispatcher(go, "Slam");
+			boss.rocks = new GameObject("IceBlockVolley").AddComponent<Boss2IceBlockVolley>();
+			boss.icicles = new GameObject("Icicles").AddComponent<Seltemex.JumpJetRex.Boss2.Boss2FallingIcicles>();
 			go.SetActive(true);
 			return boss;
 		}

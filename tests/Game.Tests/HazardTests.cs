@@ -128,6 +128,48 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void G23_GlobsAndSporesPopOnlyByTheirRules()
+		{
+			SporeChaserScript spore = null;
+			var rex = Hazards.Play(LevelNames.FlowRider, () => spore = Bosses.SporeChaser(new Vector3(2.5f, -0.08f, 0)));
+			// A glob sent straight down (270 degrees) meets nothing: no bounce, so it stays whole.
+			Hazards.GlobLauncher(new Vector3(1, 2, 0), 270, 0);
+			EngineHost.Run(1f);
+			var glob = Object.FindObjectOfType<GlobBouncerScript>();
+			Assert.NotNull(glob);
+
+			// A collider tagged to kill jets that is no shot passes the glob and the spore.
+			var stray = new GameObject("Stray");
+			stray.tag = GameTags.KillJets;
+			stray.AddComponent<BoxCollider2D>().isTrigger = true;
+			var log = new System.IO.StringWriter();
+			var console = System.Console.Out;
+			System.Console.SetOut(log);
+			try {
+				EngineHost.TriggerEnter(glob.GetComponent<Collider2D>(), stray.GetComponent<Collider2D>());
+				EngineHost.TriggerEnter(spore.bodyCollider.GetComponent<Collider2D>(), stray.GetComponent<Collider2D>());
+				EngineHost.Step();
+			} finally {
+				System.Console.SetOut(console);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+			Assert.False(glob.isReflected);
+			var jet = Hazards.Jet(glob.transform.position, new Vector3(1, 0, 0), rex);
+			EngineHost.TriggerEnter(glob.GetComponent<Collider2D>(), jet.GetComponent<Collider2D>());
+			Assert.True(glob.isReflected);
+
+			// Flipped away over the ground, the spore dies there once.
+			int deaths = 0;
+			spore.killed += () => deaths++;
+			EngineHost.Press(KeyCode.V);
+			EngineHost.Step(2);
+			EngineHost.ReleaseAll();
+			EngineHost.TriggerEnter(spore.bodyCollider.GetComponent<Collider2D>(), rex.flipColliders.GetComponent<Collider2D>());
+			EngineHost.Run(1f);
+			Assert.Equal(1, deaths);
+		}
+
+		[Fact]
 		public void G24_TurretHoldsFireWhileRexIsInStasisThenFiresAfterTheLights()
 		{
 			LauncherTargetScript launcher = null;
@@ -333,6 +375,37 @@ namespace Game.Tests
 			script.collisionPoints = new[] { point };
 			bullet.SetActive(false);
 			launcher.bulletPrefab = bullet.transform;
+			root.SetActive(true);
+			return launcher;
+		}
+
+		/// <summary>
+		/// A glob launcher with its hidden bouncer (body, trigger, the glob with its own trigger and
+		/// the burst shown when it pops): one glob at the given angle, no more after it.
+		/// </summary>
+		public static GlobBouncerLauncherScript GlobLauncher(Vector3 pos, int angle, int maxBounces)
+		{
+			var root = new GameObject("GlobLauncher");
+			root.SetActive(false);
+			root.transform.position = pos;
+			var launcher = root.AddComponent<GlobBouncerLauncherScript>();
+			launcher.spawnAngle = angle;
+			launcher.maxBounces = maxBounces;
+			launcher.spawnRate = 0;
+			var bouncer = Scenes.Child(root, "GlobBouncer");
+			bouncer.SetActive(false);
+			bouncer.AddComponent<Rigidbody2D>().gravityScale = 0;
+			bouncer.AddComponent<CircleCollider2D>().isTrigger = true;
+			bouncer.AddComponent<ColliderDispatcher>();
+			bouncer.AddComponent<GlobBouncerScript>();
+			var glob = Scenes.Child(bouncer, "Glob");
+			glob.AddComponent<Renderer>();
+			glob.AddComponent<tk2dSprite>();
+			glob.AddComponent<tk2dSpriteAnimator>();
+			glob.AddComponent<CircleCollider2D>().isTrigger = true;
+			glob.AddComponent<ColliderDispatcher>();
+			glob.AddComponent<GlobScript>();
+			Scenes.Hidden(bouncer, "Burst").gameObject.AddComponent<ParticleSystem>();
 			root.SetActive(true);
 			return launcher;
 		}

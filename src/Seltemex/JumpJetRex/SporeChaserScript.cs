@@ -163,6 +163,8 @@ namespace Seltemex.JumpJetRex
 			if (obj.gameObject.CompareTag(GameTags.KillJets))
 			{
 				var jetshot = obj.gameObject.GetComponentInParent<JetshotScript>();
+				if (!jetshot)
+					return;
 				jetshot.Explode(true);
 
 				// A second jetshot while stunned kills it; otherwise it turns on the shooter and

@@ -26,6 +26,7 @@ namespace Seltemex.JumpJetRex.Boss2 {
 
         void OnPreRoarComplete(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
         {
+            entity.animator.AnimationCompleted = null;
             Sounds.Play(Sounds.Fx_YetiRoar);
             entity.PlayAnimation(Boss2.Anims.Boss2Roar, false);
             entity.rocks.Blast();

@@ -20,12 +20,20 @@ namespace Seltemex.JumpJetRex.Boss3
 		
 		
 		/// <summary>
-		/// Start positions are recorded on each enable, and LeafOffset is measured from them.
+		/// Start positions are recorded on each enable, less the offset left from before, and
+		/// LeafOffset is measured from them again from zero.
 		/// </summary>
 		void OnEnable()
 		{
-			leftLeafStart=leftLeaf.transform.localPosition;
-			rightLeafStart=rightLeaf.transform.localPosition;
+			if(leftLeaf)
+			{
+				leftLeafStart=leftLeaf.transform.localPosition+Vector3.right*leafOffset;
+			}
+			if(rightLeaf)
+			{
+				rightLeafStart=rightLeaf.transform.localPosition-Vector3.right*leafOffset;
+			}
+			leafOffset=0;
 			StartCoroutine(_Spin());
 		}
 
