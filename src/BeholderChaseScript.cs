@@ -47,6 +47,7 @@ public class BeholderChaseScript: GameBehavior {	//keep at mid level
                 activeTarget=closest;
             }
         }
+		beholder.activeTarget=activeTarget;
 	}
 
 	void OnStartTriggered (Collider2D obj)

@@ -83,6 +83,6 @@ public class CameraIcicleDropperScript : GameBehavior
 
     void StopDrop()
     {
-        StopCoroutine(_StartDrop());
+        StopAllCoroutines();
     }
 }

@@ -43,8 +43,10 @@ namespace Seltemex.JumpJetRex
 
         public void AnimateIn()
         {
-            // Calls made while the refill is still running start a second refill.
+            // Calls made while the refill is still running start it over.
             if (isAwake) return;
+            StopAllCoroutines();
+            Sounds.Stop(Sounds.Fx_BossHealthRefill);
             StartCoroutine(_AnimateIn());
         }
 

@@ -361,7 +361,8 @@ namespace Seltemex.JumpJetRex
 
 			activeTarget = target;
 
-			if (activeTarget != null)
+			// A stunned spore chases its new target once the stun ends.
+			if (activeTarget != null && state != State.Stunned)
 				CurrentState = State.Chasing;
 		}
 	}

@@ -163,6 +163,9 @@ namespace Seltemex.JumpJetRex {
 		}
 
 		public void ArmBomb(AsteroidCoreScript core) {
+			if (activePlayer) {
+				activePlayer.actions.killed -= OnPlayerDied;
+			}
 			activePlayer = null;
 			activeCore = core;
 
