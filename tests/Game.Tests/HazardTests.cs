@@ -142,17 +142,12 @@ namespace Game.Tests
 			var stray = new GameObject("Stray");
 			stray.tag = GameTags.KillJets;
 			stray.AddComponent<BoxCollider2D>().isTrigger = true;
-			var log = new System.IO.StringWriter();
-			var console = System.Console.Out;
-			System.Console.SetOut(log);
-			try {
+			string log = GalaxyScene.Capture(() => {
 				EngineHost.TriggerEnter(glob.GetComponent<Collider2D>(), stray.GetComponent<Collider2D>());
 				EngineHost.TriggerEnter(spore.bodyCollider.GetComponent<Collider2D>(), stray.GetComponent<Collider2D>());
 				EngineHost.Step();
-			} finally {
-				System.Console.SetOut(console);
-			}
-			Assert.DoesNotContain("Exception", log.ToString());
+			});
+			Assert.DoesNotContain("Exception", log);
 			Assert.False(glob.isReflected);
 			var jet = Hazards.Jet(glob.transform.position, new Vector3(1, 0, 0), rex);
 			EngineHost.TriggerEnter(glob.GetComponent<Collider2D>(), jet.GetComponent<Collider2D>());
