@@ -16,6 +16,10 @@ public class CameraFollowScript : Seltemex.JumpJetRex.GameBehavior {
 	void Start () {
 		if (Camera != null) Camera.updateCompleted += OnCameraUpdateComplete;
 	}
+
+	void OnDestroy () {
+		if (Camera != null) Camera.updateCompleted -= OnCameraUpdateComplete;
+	}
 	
 	/// <summary>
 	/// Runs after the camera's own update, so this object follows the camera's final position for

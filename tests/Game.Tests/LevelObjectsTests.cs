@@ -129,6 +129,53 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void G8_CoopEdgesBlockAgainAfterAScrollingBonusRoom()
+		{
+			BonusWarpScript warp = null;
+			List<HostInputDevice> pads = null;
+			Level.Play(Level.Timed, () => {
+				warp = FinishScenes.AddBonusWarp(new Vector3(1, 0, 0));
+				warp.bonusRoomPrefab.GetComponent<BonusRoomManager>().cameraMode = CameraMode.ScrollRight;
+			}, () => {
+				Scenes.ChooseOnMainMenu(menu => menu.coopButton);
+				pads = Level.Join(2);
+			});
+			var edge = AppManager.Camera.GetComponentInChildren<CameraEdgeBlockersScript>().leftEdge;
+			Versus.Wake(pads[0]);
+			Level.Touch(warp.GetComponentInChildren<ColliderDispatcher>());
+			EngineHost.Run(3f);
+			Versus.Wake(pads[0]);
+			Assert.Equal(GameTags.KillPlayer, edge.tag);
+
+			var room = UnityEngine.Object.FindObjectOfType<BonusRoomManager>();
+			Level.Touch(room.warpOutPlatform.GetComponentInChildren<ColliderDispatcher>());
+			EngineHost.Run(3f);
+			Versus.Wake(pads[0]);
+			Assert.Null(GameManager.instance.activeBonusRoom);
+			Assert.True(edge.gameObject.activeSelf);
+			EngineHost.TriggerEnter(edge.GetComponent<Collider2D>(), Level.Body);
+			Assert.False(Level.Rex.model.IsZombie);
+		}
+
+		[Fact]
+		public void G8_SmoothCameraWaitsWithoutATargetAndThePixelCameraFitsWholeArtPixels()
+		{
+			EngineHost.ScreenWidth = 1920;
+			EngineHost.ScreenHeight = 1080;
+			// The first scene's camera has no player to follow.
+			Scenes.BuildApp();
+			var go = new GameObject("SmoothCamera");
+			go.AddComponent<Camera>();
+			go.AddComponent<SmoothCameraScript>();
+			var pixel = go.AddComponent<PixelCameraScript>();
+			string log = GalaxyScene.Capture(() => EngineHost.Step(3));
+			Assert.Null(AppManager.Camera.FollowTarget);
+			Assert.DoesNotContain("Error", log);
+			// Scale 7 at 1080 lines: 540 / 7 art pixels of 0.01 units above the centre.
+			Assert.Equal(540f / 7 / 100, pixel.Camera.orthographicSize, 5);
+		}
+
+		[Fact]
 		public void G9_HudShowsRingsAndThePausedClockStands()
 		{
 			var rings = new List<RingControlScript>();

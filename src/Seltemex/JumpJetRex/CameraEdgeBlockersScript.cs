@@ -75,6 +75,11 @@ namespace Seltemex.JumpJetRex
 		
 		public void SetScrollMode(CameraMode mode)
 		{
+			// Tags are reset first so that only the trailing edge of the current scroll mode
+			// kills, and no edge kills in the normal modes.
+			rightEdge.gameObject.tag = bottomEdge.gameObject.tag =
+				topEdge.gameObject.tag = leftEdge.gameObject.tag = "Untagged";
+
 			if(mode == CameraMode.Normal) {
 				// In normal mode the edges are used only in co-op, so players can't leave the
 				// shared view.
@@ -82,11 +87,6 @@ namespace Seltemex.JumpJetRex
 			}else {
 
 				AcivateEdges(true);
-				
-				// Tags are reset first so that only the trailing edge of the current scroll mode
-				// kills.
-				rightEdge.gameObject.tag = bottomEdge.gameObject.tag =
-					topEdge.gameObject.tag = leftEdge.gameObject.tag = "Untagged";
 				
 				if(mode == CameraMode.ScrollRight)
 				{

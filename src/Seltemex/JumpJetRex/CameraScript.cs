@@ -79,6 +79,7 @@ public class CameraScript:GameBehavior {
 	Vector3 truePos;
 	public PlayerScript player;
 	float prevShakeAmount;
+	Vector3 shakeOffset;
 	
 	public Color BackgroundColor{
 		get{
@@ -134,6 +135,7 @@ public class CameraScript:GameBehavior {
 
 	public void MoveToPosition(Vector3 pos){
 		truePos=transform.position=new Vector3(pos.x, pos.y,transform.position.z);
+		shakeOffset=Vector3.zero;
 	}
 
 	public void CalculateBounds(){
@@ -219,7 +221,7 @@ public class CameraScript:GameBehavior {
 		}
 		// Total camera travel, without shake. offset copies these totals.
 		distanceX+=lerpedPos.x-Pos.x;
-		distanceY+=lerpedPos.y-Pos.y;
+		distanceY+=lerpedPos.y-(Pos.y-shakeOffset.y);
 
         offset = new Vector2(distanceX, distanceY);
 
@@ -270,6 +272,7 @@ public class CameraScript:GameBehavior {
 	Vector3 ApplyCameraShake(Vector3 pos){
 		var newPos=Random.insideUnitSphere*shakeAmount;
 		newPos.x=0;
+		shakeOffset=newPos;
 		pos+=newPos;
 		return pos;
 	}
@@ -515,7 +518,8 @@ public class SmoothCameraScript: Seltemex.JumpJetRex.GameBehavior	//keep at mid 
 	private Vector3 velocity = Vector3.zero;
 	
 	void FixedUpdate(){
-        target=Seltemex.JumpJetRex.AppManager.Camera.FollowTarget.transform;
+        var followTarget=Seltemex.JumpJetRex.AppManager.Camera.FollowTarget;
+        target=followTarget?followTarget.transform:null;
 		if(target){
             Vector3 point = Camera.WorldToViewportPoint(target.position);
 			Vector3 delta = target.position - Camera.ViewportToWorldPoint(new Vector3(0.5f, 0.35f, point.z));

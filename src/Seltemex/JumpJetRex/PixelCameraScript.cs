@@ -50,9 +50,9 @@ public class PixelCameraScript:GameBehavior {
 			if(finalScale<1)
 				finalScale=1;
 			
-			// The integer divisions truncate before the division by pixelsPerUnit. 1080/2/7 = 77,
-			// so the size is 0.77.
-			float h  = Screen.height/2/finalScale/pixelsPerUnit;
+			// Half the screen height in art pixels, over pixelsPerUnit. 1080/2/7 = 77.14, so the
+			// size is 0.7714.
+			float h  = Screen.height/2f/finalScale/pixelsPerUnit;
 
 			Camera.orthographicSize= h;
 			_pixelLockedPPU = finalScale*pixelsPerUnit;
@@ -72,10 +72,10 @@ public class PixelCameraScript:GameBehavior {
 			var cp=this.CurrentFocus;
 			
 			var camPos = new Vector2(cp.transform.position.x, cp.transform.position.y);
-			// Rounds to 1/_pixelLockedPPU units. At 700, x = 1.2345 gives 864.15, which rounds to
-			// 864, so x becomes 1.23429.
-			float lx = Mathf.Round(_pixelLockedPPU * camPos.x);
-			float ly = Mathf.Round(_pixelLockedPPU * camPos.y);
+			// With lockToPixels, rounds to 1/_pixelLockedPPU units. At 700, x = 1.2345 gives
+			// 864.15, which rounds to 864, so x becomes 1.23429.
+			float lx = lockToPixels ? Mathf.Round(_pixelLockedPPU * camPos.x) : _pixelLockedPPU * camPos.x;
+			float ly = lockToPixels ? Mathf.Round(_pixelLockedPPU * camPos.y) : _pixelLockedPPU * camPos.y;
 			Camera.transform.position = new Vector3(lx/_pixelLockedPPU,ly/_pixelLockedPPU, Camera.transform.position.z);
 		}
 	}
