@@ -15,8 +15,11 @@ public class RestartPromptScript : GuiBehavior {
 	
 
 	void OnEnable(){
-		// Handlers are added on each enable and never removed, so every enable adds another one.
+		// Removed before they are added, so each button keeps one handler however often the
+		// prompt is enabled.
+		restartButton.TouchEnded -= OnRestartClicked;
 		restartButton.TouchEnded += OnRestartClicked;
+		checkpointButton.TouchEnded -= OnCheckpointClicked;
 		checkpointButton.TouchEnded += OnCheckpointClicked;
 	}
 	

@@ -49,7 +49,7 @@ public class WarpDoorScript : GameBehavior {
 	}
 
 	void Update() {
-		if (isLoading) return;
+		if (isLoading || isLocked) return;
 
 		if (activePlayer) {
 			float d = Vector2.Distance (Pos, activePlayer.Pos);
@@ -107,6 +107,7 @@ public class WarpDoorScript : GameBehavior {
 		get { return isLocked; }
 		set {
 			isLocked = value;
+			if (value) IsActive = false;
 			normalDoor.gameObject.SetActive (!value);
 			lockedDoor.gameObject.SetActive (value);
 

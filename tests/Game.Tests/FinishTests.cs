@@ -29,6 +29,7 @@ namespace Game.Tests
 			ColliderDispatcher exit = null;
 			MissionHost.Start(LevelNames.FlowRider, Vector3.zero, addObjects: () => exit = FinishScenes.AddExitPlatform(new Vector3(3, 0, 0)));
 			FinishScenes.AddWarpOutGui(AppManager.Gui);
+			GalaxyScene.AddHighscores(AppManager.Gui);
 			var level = GameManager.instance.LevelData;
 			AppManager.CurrentSave.SetLevelTime(40f, level, true);
 			EngineHost.Run(3f);
@@ -39,6 +40,14 @@ namespace Game.Tests
 			Assert.True(screen.deltaText.gameObject.activeSelf);
 			Assert.Equal("-00:02.50", screen.deltaText.text);
 			Assert.False(screen.personalBestLabel.gameObject.activeSelf);
+
+			// OK in the frame that opens the highscore list over this screen leaves nothing.
+			MissionHost.Tap(KeyCode.Space, KeyCode.Return);
+			Assert.IsType<NGUI_HighscoreScript>(AppManager.Gui.ActiveGui);
+			MissionHost.Tap(KeyCode.Escape);
+			EngineHost.Run(3f);
+			Assert.Equal(0, galaxyLoads);
+			Assert.Same(screen, AppManager.Gui.ActiveGui);
 
 			EngineHost.Click(screen.retryButton.gameObject);
 			EngineHost.Run(4f);

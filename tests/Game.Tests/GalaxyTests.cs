@@ -297,6 +297,16 @@ namespace Game.Tests
 			thanks.okButton = Button(thanks.gameObject, "Ok");
 			thanks.cancelButton = Button(thanks.gameObject, "Cancel");
 
+			AddHighscores(gui);
+			MenuScenes.AddMessageDialog(gui);
+			return app;
+		}
+
+		/// <summary>
+		/// The highscore list screen: tabs, rows with and without the ghost toggle, buttons.
+		/// </summary>
+		public static NGUI_HighscoreScript AddHighscores(GuiManager gui)
+		{
 			var scores = Scenes.AddScreen<NGUI_HighscoreScript>(gui);
 			var go = scores.gameObject;
 			scores.headers = Scenes.Child(go, "Headers").transform;
@@ -317,9 +327,7 @@ namespace Game.Tests
 			scores.friendsTab = Tab(go, "Friends");
 			scores.rivalsTab = Tab(go, "Nearby");
 			scores.worldTab.value = true;
-
-			MenuScenes.AddMessageDialog(gui);
-			return app;
+			return scores;
 		}
 
 		/// <summary>

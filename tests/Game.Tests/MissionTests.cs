@@ -85,6 +85,7 @@ namespace Game.Tests
 			EngineHost.Press(KeyCode.RightArrow);
 			MissionHost.Tap(KeyCode.Z);
 			Assert.Equal(RexAnims.JumpHz, rex.animator.CurrentClip.name);
+			Assert.Equal(RexAnims.JumpHz, rex.model.CurrentAnimation);
 			Assert.True(rex.model.IsJumping);
 
 			MissionHost.Tap(KeyCode.X);

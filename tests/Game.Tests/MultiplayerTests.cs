@@ -35,9 +35,25 @@ namespace Game.Tests
 			Assert.Same(pad2, AppManager.Players.Player2.Instance.inputSource.device);
 			Assert.False(room.startGameWarp.IsLocked);
 
-			EngineHost.TriggerEnter(room.startGameWarp.GetComponent<Collider2D>(), p1.bodyColliders.GetComponent<Collider2D>());
+			// P2 dies while P1 stands in the door: it locks and Up does not open it.
+			var door = room.startGameWarp;
+			EngineHost.TriggerEnter(door.GetComponent<Collider2D>(), p1.bodyColliders.GetComponent<Collider2D>());
 			EngineHost.Step();
-			Assert.True(room.startGameWarp.IsActive);
+			Assert.True(door.IsActive);
+			Versus.Wake(pad2);
+			Versus.Hit(Versus.Spikes(), AppManager.Players.Player2.Instance);
+			EngineHost.Step();
+			Versus.Tap(pad1, InputControlType.DPadUp);
+			EngineHost.Run(1.5f);
+			Assert.Equal(LevelNames.PlayerSelect, Application.loadedLevelName);
+			Assert.True(door.lockedDoor.gameObject.activeSelf);
+			Assert.False(door.normalDoor.gameObject.activeSelf || door.activeDoor.gameObject.activeSelf);
+
+			Versus.Tap(pad2, InputControlType.Action1);
+			EngineHost.Run(2.5f);
+			EngineHost.TriggerEnter(door.GetComponent<Collider2D>(), p1.bodyColliders.GetComponent<Collider2D>());
+			EngineHost.Step();
+			Assert.True(door.IsActive);
 			pad1.Press(InputControlType.DPadUp);
 			EngineHost.Run(1.5f);
 
@@ -267,10 +283,10 @@ namespace Game.Tests
 		{
 			Versus.BuildApp();
 			Versus.RegisterArena(LevelNames.PvPDeathMatch_Blasteroid, mode => mode.AddComponent<PvP_DeathMatchManager>());
-			// A round played alone hides the second player's panel; with two it shows again.
+			// A round played alone hides the second player's panel; with more it shows again.
 			Versus.Join(1);
 			Versus.StartArena(LevelNames.PvPDeathMatch_Blasteroid);
-			var pads = Versus.Join(2);
+			var pads = Versus.Join(3);
 			var manager = Versus.StartArena(LevelNames.PvPDeathMatch_Blasteroid);
 			Assert.True(Object.FindObjectOfType<NGUI_PvPGameGui>().player2Border.gameObject.activeSelf);
 			var p1 = AppManager.Players.Player1.Instance;
@@ -288,6 +304,17 @@ namespace Game.Tests
 			Assert.False(p2.model.IsAlive);
 			Assert.Equal(1, manager.GetRoundScore(p1).value);
 			Assert.Equal(0, manager.GetRoundScore(p2).value);
+
+			// A flip into P3 kills him, and the kill is P1's.
+			var p3 = AppManager.Players.instances[2];
+			Versus.Wake(pads[2]);
+			GameObject killer = null;
+			p3.actions.killed += (p, k) => killer = k;
+			Versus.Tap(pads[0], InputControlType.LeftBumper);
+			Assert.True(p1.model.IsFlipping);
+			EngineHost.TriggerEnter(p3.bodyColliders.GetComponent<Collider2D>(), p1.flipColliders.GetComponent<Collider2D>());
+			Assert.False(p3.model.IsAlive);
+			Assert.Same(p1.gameObject, killer);
 		}
 	}
 

@@ -149,6 +149,9 @@ namespace Seltemex.JumpJetRex
 
         void OnGalaxyPressed()
         {
+            if (!IsActiveGui)
+                return;
+
             // A custom handler fully replaces the default warp-out and level exit.
             if (customExitHandler != null)
             {

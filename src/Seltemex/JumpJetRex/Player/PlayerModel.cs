@@ -270,7 +270,7 @@ namespace Seltemex.JumpJetRex.Player
 		public string CurrentAnimation
 		{
 			get { return p.animator
-			.GetComponent<Animation>().name; }
+			.CurrentClip.name; }
 		}
         public bool IsZombie
         {

@@ -70,6 +70,7 @@ namespace Seltemex.JumpJetRex.Player {
         public override void Exit()
         {
             entity.Rigidbody.gravityScale = origGravityScale;
+            entity.model.isChargingJump = false;
             entity.api.EnableRocketColliders(false);
         }
         
