@@ -293,19 +293,23 @@ namespace Game.Tests
 			var p2 = AppManager.Players.Player2.Instance;
 			Versus.Wake(pads[1]);
 
-			Versus.Hit(Versus.Shoot(pads[0]), p2);
+			// Spikes score nobody; the player comes back, and a shot kill is P1's point.
+			Versus.Hit(Versus.Spikes(), p2);
 			Assert.False(p2.model.IsAlive);
-			Assert.Equal(1, manager.GetRoundScore(p1).value);
-			Assert.Equal("1", manager.spawnPoints[0].GetComponentInChildren<TextMeshPro>().text);
+			Assert.Equal(0, manager.GetRoundScore(p1).value);
+			Assert.Equal(0, manager.GetRoundScore(p2).value);
 
 			EngineHost.Run(4f);
 			Versus.Wake(pads[1]);
-			Versus.Hit(Versus.Spikes(), p2);
+			Assert.True(p2.model.IsAlive);
+			Versus.Hit(Versus.Shoot(pads[0]), p2);
 			Assert.False(p2.model.IsAlive);
 			Assert.Equal(1, manager.GetRoundScore(p1).value);
 			Assert.Equal(0, manager.GetRoundScore(p2).value);
+			Assert.Equal("1", manager.spawnPoints[0].GetComponentInChildren<TextMeshPro>().text);
 
 			// A flip into P3 kills him, and the kill is P1's.
+			EngineHost.Run(1f);
 			var p3 = AppManager.Players.instances[2];
 			Versus.Wake(pads[2]);
 			GameObject killer = null;
