@@ -38,9 +38,9 @@ public class BlinkEyesScript : MonoBehaviour
 		StartCoroutine(_Blink());
 	}
 	
-	void OpenEyes(bool p) {
-		close.gameObject.SetActive(!p);
-		open.gameObject.SetActive(p);
+	void OpenEyes(bool isOpen) {
+		close.gameObject.SetActive(!isOpen);
+		open.gameObject.SetActive(isOpen);
 	}
     
 }
