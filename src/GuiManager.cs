@@ -60,7 +60,7 @@ public class GuiManager : Seltemex.JumpJetRex.GameBehavior {
 
 		//Adjust NGUI Atlas..
 		if (Screen.height < nguiRoot.manualHeight) {
-			nguiAtlas.pixelSize = (float)nguiRoot.manualHeight / (float)Screen.height;
+			nguiAtlas.pixelSize = (float)nguiRoot.manualHeight / Screen.height;
 		} else if (AppManager.Camera.height > 1600) {
 			nguiAtlas.pixelSize = 2;
 		}
