@@ -36,9 +36,9 @@ namespace Seltemex.JumpJetRex
 		protected ColliderDispatcher collisions;
 		protected tk2dSprite _sprite;
 		protected tk2dSpriteAnimator animation;
-		protected Camera ra;
+		protected Camera camera;
 		protected Renderer renderer;
-		protected Collider2D rb;
+		protected Collider2D collider;
 		protected BoxCollider2D boxCollider;
 		protected Rigidbody2D rigidbody;
 		protected CircleCollider2D circleCollider;
@@ -122,11 +122,11 @@ namespace Seltemex.JumpJetRex
 
 		public Camera Camera {
 			get {
-				if(!ra)
-					ra = GC<Camera>();
-				return ra;
+				if(!camera)
+					camera = GC<Camera>();
+				return camera;
 			}
-			set {ra = value;}
+			set {camera = value;}
 		}
 		public Renderer Renderer {
 			get {
@@ -138,11 +138,11 @@ namespace Seltemex.JumpJetRex
 		}
 		public Collider2D Collider {
 			get {
-				if(!rb)
-					rb = GC<Collider2D>();
-				return rb;
+				if(!collider)
+					collider = GC<Collider2D>();
+				return collider;
 			}
-			set {rb = value;}
+			set {collider = value;}
 		}
 		public BoxCollider2D BoxCollider {
 			get {
