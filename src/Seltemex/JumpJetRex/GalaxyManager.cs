@@ -668,7 +668,7 @@ namespace Seltemex.JumpJetRex
                     if (distance < targetPlanetDistance)
                     {
                         targetPlanetDistance = distance;
-                        targetPlanet = p as GalaxyPlanetScript;
+                        targetPlanet = p;
 
                         Debug.Log("Planet(" + p.gameObject.name + ") Found at angle: " + targetPlanetAngle + ", for given angle: " + angle + " with distance of: " + distance);
                     }

@@ -333,7 +333,7 @@ namespace Seltemex.JumpJetRex
 		public T Clone<T>(T target, bool isActive = true, Transform parent = null) where T : Component
 		{
 			// The clone starts at the source's world position and rotation.
-			var child = (T)Instantiate(target, target.transform.position, target.transform.rotation);
+			var child = Instantiate(target, target.transform.position, target.transform.rotation);
 			child.gameObject.SetActive(isActive);
 			// With no parent given, the clone becomes a sibling of target.
 			child.transform.parent = parent ? parent : target.transform.parent;
