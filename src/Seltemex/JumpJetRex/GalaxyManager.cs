@@ -444,7 +444,7 @@ namespace Seltemex.JumpJetRex
 
         void UpdateStarCount()
         {
-            int num = 0;
+            int numStarsTotal = 0;
             allLevels = new List<string>();
             foreach (var planet in allPlanets)
             {
@@ -457,12 +457,12 @@ namespace Seltemex.JumpJetRex
                 {
                     // Each timed level is worth 1 star in single-star mode and 3 otherwise. This
                     // must match the per-level value used in CalculateRequiredStars.
-                    num += save.SingleStarMode == true ? 1 : 3;
+                    numStarsTotal += save.SingleStarMode == true ? 1 : 3;
                     allLevels.Add(planet.LevelData.SceneName);
                 }
             }
 
-            save.NumStarsTotal = num;
+            save.NumStarsTotal = numStarsTotal;
         }
 
         public void MoveToPlanet(GalaxyPlanetScript planetScript, bool facePlanet = true)

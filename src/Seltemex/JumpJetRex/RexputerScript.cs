@@ -9,10 +9,10 @@ namespace Seltemex.JumpJetRex {
     public tk2dTextMesh starText;
 
     void Start() {
-      var num = AppManager.CurrentSave.NumStarsCollected();
+      var numStars = AppManager.CurrentSave.NumStarsCollected();
       // Pads to two digits, for example 7 becomes "07"; values of 100 or more keep all their
       // digits.
-      starText.text = ((num < 10) ? "0" : string.Empty) + num;
+      starText.text = ((numStars < 10) ? "0" : string.Empty) + numStars;
     }
 
     void Update() {
