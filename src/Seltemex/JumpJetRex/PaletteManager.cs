@@ -246,7 +246,6 @@ namespace Seltemex.JumpJetRex
             this.sourceColor = sourceColor;
             // Forces the replacement colour to be fully opaque whatever alpha the palette holds.
             swapColor.a = 255;
-            swapColor.a = 255;
             this.swapColor = swapColor;
         }
     }
