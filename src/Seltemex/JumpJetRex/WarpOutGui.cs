@@ -72,7 +72,7 @@ namespace Seltemex.JumpJetRex
             // Exact float equality: the personal best label shows only when the saved best equals
             // this run's time, and the delta shows otherwise.
             personalBestLabel.gameObject.SetActive(best == time);
-            deltaText.gameObject.SetActive(!(best == time));
+            deltaText.gameObject.SetActive(best != time);
 
             // The delta text is only rewritten when a set best is strictly faster. For example,
             // time 65.30 and best 62.10 give "-00:03.20". Otherwise the previous text stays.

@@ -221,7 +221,7 @@ namespace Seltemex.JumpJetRex.Player
 		}
 		public bool IsAlive
 		{
-			get { return !(CurrentState == PlayerStateType.Dead); }
+			get { return CurrentState != PlayerStateType.Dead; }
 		}
 		public bool IsInStasis
 		{
