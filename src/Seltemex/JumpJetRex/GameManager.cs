@@ -495,7 +495,7 @@ namespace Seltemex.JumpJetRex
 		#region Ghost RECORDING
 		internal RexCollectible[] FindCollectibles()
 		{
-			return (RexCollectible[])GameObject.FindObjectsOfType<RexCollectible>();
+			return GameObject.FindObjectsOfType<RexCollectible>();
 		}
 		#endregion
 	}

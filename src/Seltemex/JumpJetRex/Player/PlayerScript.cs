@@ -367,7 +367,7 @@ namespace Seltemex.JumpJetRex.Player
 				}
 				else
 				{
-					var v = (Vector2)Rigidbody.velocity;
+					var v = Rigidbody.velocity;
 					v.x *= 0.95f;
 					Rigidbody.velocity = v;
 					model.currentHzBoost = 0;
