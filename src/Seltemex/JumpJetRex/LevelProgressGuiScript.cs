@@ -35,14 +35,14 @@ namespace Seltemex.JumpJetRex {
 			System.TimeSpan ts;
 			levelTitleText.text = levelData.name.ToLower();
 
-			var api = AppManager.CurrentSave;
+			var save = AppManager.CurrentSave;
 			// NaN from the save means the level has no best time yet.
-			if (float.IsNaN(api.GetBestLevelTime(levelData))) {
+			if (float.IsNaN(save.GetBestLevelTime(levelData))) {
 				bestTimeText.text = Language.Get("BEST TIME", bestTimeText) + "  " + "????";
 			} else {
 				// Seconds go to milliseconds: 83.456 becomes 83456 ms and shows as "01:23.45"; the
 				// format drops hours.
-				ts = new System.TimeSpan(0, 0, 0, 0, (int)(api.GetBestLevelTime(levelData) * 1000));
+				ts = new System.TimeSpan(0, 0, 0, 0, (int)(save.GetBestLevelTime(levelData) * 1000));
 				bestTimeText.text = Language.Get("BEST TIME", bestTimeText) + "  " + new System.DateTime(ts.Ticks).ToString("mm:ss.ff");
 			}
 
