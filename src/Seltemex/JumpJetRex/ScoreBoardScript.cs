@@ -20,14 +20,14 @@ namespace Seltemex.JumpJetRex {
       UpdateText();
     }
 
-    void OnRightScore(SpaceBallScript player) {
+    void OnRightScore(SpaceBallScript ball) {
       rightScore++;
-      ScorePoint(player.Pos);
+      ScorePoint(ball.Pos);
     }
 
-    void OnLeftScore(SpaceBallScript player) {
+    void OnLeftScore(SpaceBallScript ball) {
       leftScore++;
-      ScorePoint(player.Pos);
+      ScorePoint(ball.Pos);
     }
 
     /// <summary>
