@@ -70,17 +70,17 @@ namespace Seltemex.JumpJetRex
                 this.posterDisabledSprite.gameObject.SetActive(true);
                 // This flag is set true when any poster is still uncollected, so the disabled
                 // sprite stays visible then.
-                bool allComplete = false;
+                bool anyUncollected = false;
                 foreach (var poster in this.levelData.hiddenPosters)
                 {
                     if (!gameSave.IsItemCollected(poster.type))
                     {
-                        allComplete = true;
+                        anyUncollected = true;
                         break;
                     }
                 }
                 // Every poster is collected here, so only the enabled poster sprite stays visible.
-                if (allComplete == false)
+                if (anyUncollected == false)
                 {
                     this.posterDisabledSprite.gameObject.SetActive(false);
                 }
