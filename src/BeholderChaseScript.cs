@@ -19,7 +19,7 @@ public class BeholderChaseScript: GameBehavior {	//keep at mid level
 	Rigidbody2D[] rigidbodies;
 
 	void Start () {
-        beholder=GetComponentInChildren<BeholderScript>() as BeholderScript;
+        beholder=GetComponentInChildren<BeholderScript>();
 		beholder.isChaser=true;
 		rigidbodies=GetComponentsInChildren<Rigidbody2D>();
 		startTrigger.triggerEnter+=OnStartTriggered;

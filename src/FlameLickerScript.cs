@@ -34,7 +34,7 @@ public class FlameLickerScript : MonoBehaviour {
 		list.ForEach(delegate(Transform f)
 		{
 			// Only flames present and active in the scene take part; the rest stay untouched.
-			if ((bool)f && f.gameObject.activeSelf)
+			if (f && f.gameObject.activeSelf)
 			{
 				activeFlames.Add(f);
 			}

@@ -28,19 +28,19 @@ public class FlowerSpitterSeedScript : MonoBehaviour {
             seedContainer = new GameObject("SpitterSeeds");
         }
         seeds = new List<Transform>();
-        if ((bool)seed1)
+        if (seed1)
         {
             seeds.Add(seed1);
         }
-        if ((bool)seed2)
+        if (seed2)
         {
             seeds.Add(seed2);
         }
-        if ((bool)seed3)
+        if (seed3)
         {
             seeds.Add(seed3);
         }
-        if ((bool)seed4)
+        if (seed4)
         {
             seeds.Add(seed4);
         }

@@ -7,7 +7,7 @@ public class IceDebrisRandomizer : GameBehavior {
 
     // Use this for initialization
     void Start() {
-        sprite = (tk2dSprite)GetComponentInChildren<tk2dSprite>();
+        sprite = GetComponentInChildren<tk2dSprite>();
 	
         try {
             // The upper bound is exclusive, so index is 1 to 12, giving names such as

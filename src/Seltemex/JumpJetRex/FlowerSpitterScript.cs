@@ -42,7 +42,7 @@ namespace Seltemex.JumpJetRex
 			string arg = (randomRotation ? "Purple" : string.Empty);
 			idleAnim = $"FlowerIdle{arg}";
 			shootAnim = $"FlowerShoot{arg}";
-			if ((bool)(UnityEngine.Object)animator)
+			if (animator)
 			{
 				animator.Play(idleAnim);
 			}
@@ -50,7 +50,7 @@ namespace Seltemex.JumpJetRex
 
 		private void Update()
 		{
-			if (!(GameManager.Time < nextShotTime) && !(animator == null))
+			if (GameManager.Time >= nextShotTime && animator != null)
 			{
 				// The next shot is timed from the shot start, not from when the animation ends.
 				nextShotTime = GameManager.Time + cooldown;

@@ -28,7 +28,7 @@ namespace Seltemex.JumpJetRex
 		private void OnTrigger(Collider2D obj)
 		{
 			activePlayer = obj.GetComponentInParent<PlayerScript>();
-			if ((bool)activePlayer && activePlayer.model.CanBeHit(base.gameObject))
+			if (activePlayer && activePlayer.model.CanBeHit(base.gameObject))
 			{
 				StartCoroutine(_AttachToPlayer());
 				// The handler is cleared and colliders disabled so one glob attaches only once.
@@ -43,7 +43,7 @@ namespace Seltemex.JumpJetRex
 		{
 			base.transform.parent = activePlayer.view.transform;
 			// The rigidbody is removed so physics does not fight the movement toward the player.
-			if ((bool)(UnityEngine.Object)Rigidbody)
+			if (Rigidbody)
 			{
 				UnityEngine.Object.Destroy(Rigidbody);
 			}
@@ -53,7 +53,7 @@ namespace Seltemex.JumpJetRex
 				yield return null;
 			}
 			// Rechecked on arrival, since the player may have become unhittable during the slide.
-			if ((bool)activePlayer && activePlayer.model.CanBeHit(base.gameObject))
+			if (activePlayer && activePlayer.model.CanBeHit(base.gameObject))
 			{
 				activePlayer.api.HitPlayer(PlayerHitType.Glob, null);
 			}

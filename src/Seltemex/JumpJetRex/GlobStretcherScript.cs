@@ -71,7 +71,7 @@ namespace Seltemex.JumpJetRex
 				glob.Pos = Vector2.MoveTowards(glob.Pos, endPos, moveSpeed * Time.deltaTime);
 				d = Vector2.Distance(glob.Pos, endPos);
 				// The out animation starts just before arrival, at 0.05 units away.
-				if ((double)d < 0.05 && !globbingOut)
+				if (d < 0.05 && !globbingOut)
 				{
 					globbingOut = true;
 					glob.GlobOut();
