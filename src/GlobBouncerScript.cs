@@ -69,7 +69,7 @@ public class GlobBouncerScript : GameBehavior {
                 return;
             }
             Sounds.Play(Sounds.Fx_BossHit, 1f, 0f, 1f);
-            float angle = Mathf.Atan2(jetShot.vel.y, jetShot.vel.x) * 57.29578f;
+            float angle = Mathf.Atan2(jetShot.vel.y, jetShot.vel.x) * Mathf.Rad2Deg;
             MoveToAngle(Mathf.RoundToInt(angle), shotBouncePower);
             lastBounceTime = GameManager.Time;
             glob.Squish();
@@ -113,7 +113,7 @@ public class GlobBouncerScript : GameBehavior {
 		Rigidbody.velocity = normalized * movePower;
         // A maxBounces of -1 disables bounce counting.
         if (maxBounces >= 0) {
-            float angle = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
+            float angle = Mathf.Atan2(normalized.y, normalized.x) * Mathf.Rad2Deg;
             // Changes within 0.1 seconds of a bounce only squish, so one contact is not counted
             // twice.
             if (prevAngle != angle && Mathf.Abs(Mathf.DeltaAngle(prevAngle, angle)) > 1f) {
@@ -128,7 +128,7 @@ public class GlobBouncerScript : GameBehavior {
                 }
             }
         }
-        prevAngle = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
+        prevAngle = Mathf.Atan2(normalized.y, normalized.x) * Mathf.Rad2Deg;
     }
 
     public void Explode() {
