@@ -155,7 +155,7 @@ namespace Seltemex.JumpJetRex.Boss1
             this.animator.Play(animation);
             // Always replaces the completion callback, so an earlier callback does not fire for
             // the new clip.
-            this.animator.AnimationCompleted = callback ?? null;
+            this.animator.AnimationCompleted = callback;
         }
 
         /// <summary>
