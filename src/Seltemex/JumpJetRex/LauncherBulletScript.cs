@@ -87,7 +87,7 @@ namespace Seltemex.JumpJetRex {
 				destroyAnimation.gameObject.SetActive (true);
 				destroyAnimation.PlayFrom (0);
 				// The object stays alive until the destroy animation ends.
-				destroyAnimation.AnimationCompleted = (clip, anim) => {
+				destroyAnimation.AnimationCompleted = (animator, clip) => {
 					Destroy (gameObject);
 				};
 			} else {

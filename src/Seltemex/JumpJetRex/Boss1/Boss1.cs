@@ -292,13 +292,13 @@ namespace Seltemex.JumpJetRex.Boss1
             if (Players.AllDead) return;
             if (col.gameObject.CompareTag(GameTags.KillJets) || col.gameObject.CompareTag(GameTags.FlipCollider))
             {
-                var hitByJetJet = false;
+                var wasHitFromAbove = false;
                 var jet = col.gameObject.GetComponentInParent<JetshotScript>();
                 if (jet)
                 {
                     // A jet moving downward counts as a hit from above, which is passed on to the
                     // pinball hit.
-                    hitByJetJet = jet.vel.y < 0;
+                    wasHitFromAbove = jet.vel.y < 0;
                     jet.Explode(true, 1, false);
                 }
 
@@ -309,7 +309,7 @@ namespace Seltemex.JumpJetRex.Boss1
                 PlayerScript playerScript = jet ? jet.owner : col.GetComponentInParent<PlayerScript>();
                 Vector3 hitPos = jet ? jet.Pos : playerScript.Pos;
                 ChangeState(States.Pinball);
-                pinballState.Hit(hitPos, false, hitByJetJet);
+                pinballState.Hit(hitPos, false, wasHitFromAbove);
             }
         }
 

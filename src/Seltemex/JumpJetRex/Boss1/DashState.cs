@@ -30,7 +30,7 @@ namespace Seltemex.JumpJetRex.Boss1
         void EnterDash()
         {
             Sounds.Play(Sounds.Fx_BossWoosh, 1, 0.6f);
-            entity.PlayAnimation(Boss1Animations.PreDash, (animator, AnimationClip) =>
+            entity.PlayAnimation(Boss1Animations.PreDash, (animator, clip) =>
             {
                 isMoving = true;
                 entity.bladeCollider.enabled = true;

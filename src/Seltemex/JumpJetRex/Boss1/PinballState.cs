@@ -102,7 +102,7 @@ namespace Seltemex.JumpJetRex.Boss1
         {
             entity.Rigidbody.velocity = Vector2.zero;
             entity.DisableEngines(false);
-            entity.PlayAnimation(Boss1Animations.Recover, (animator2, clip2) =>
+            entity.PlayAnimation(Boss1Animations.Recover, (animator, clip) =>
             {
                 entity.ChangeState(Boss1Script.States.ElectricRetreat);
             });
