@@ -125,11 +125,11 @@ namespace Seltemex.JumpJetRex {
 			}
 
 			if(CurrentDir == Direction.Left || CurrentDir == Direction.Right) {
-				var y = (CurrentDir == Direction.Left) ? -hitSpeed : hitSpeed;
-				transform.position += new Vector3(y * Time.deltaTime, 0, 0);
+				var x = (CurrentDir == Direction.Left) ? -hitSpeed : hitSpeed;
+				transform.position += new Vector3(x * Time.deltaTime, 0, 0);
 			} else {
-				var x = (CurrentDir == Direction.Down) ? -hitSpeed : hitSpeed;
-				transform.position += new Vector3(0, x * Time.deltaTime, 0);
+				var y = (CurrentDir == Direction.Down) ? -hitSpeed : hitSpeed;
+				transform.position += new Vector3(0, y * Time.deltaTime, 0);
 			}
 		}
 
