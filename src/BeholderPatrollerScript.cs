@@ -109,8 +109,8 @@ public class BeholderPatrollerScript : GameBehavior
 		}
 		var other = AppManager.Players.FindClosest(Pos);
 		if(other) {
-			var radius = startTrigger.GetComponent<Collider2D>() as CircleCollider2D;
-			if(Vector2.Distance(other.Pos, Pos) < radius.radius) {
+			var col = startTrigger.GetComponent<Collider2D>() as CircleCollider2D;
+			if(Vector2.Distance(other.Pos, Pos) < col.radius) {
 				activeTarget = other;
 			}
 		}

@@ -30,8 +30,8 @@ public class FlameLickerScript : MonoBehaviour {
     // Use this for initialization
     private void Start () {
         activeFlames = new List<Transform>();
-        List<Transform> list = new List<Transform>{ upFlame, downFlame, leftFlame, rightFlame };
-		list.ForEach(delegate(Transform f)
+        List<Transform> flames = new List<Transform>{ upFlame, downFlame, leftFlame, rightFlame };
+		flames.ForEach(delegate(Transform f)
 		{
 			// Only flames present and active in the scene take part; the rest stay untouched.
 			if (f && f.gameObject.activeSelf)

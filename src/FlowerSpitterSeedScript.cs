@@ -65,16 +65,16 @@ public class FlowerSpitterSeedScript : MonoBehaviour {
 			// Reparenting first keeps seeds alive when the cluster object is destroyed.
 			seed.transform.parent = seedContainer.transform;
 		}
-		foreach (Transform seed2 in seeds)
+		foreach (Transform seed in seeds)
 		{
-			if (seed2 == null)
+			if (seed == null)
 			{
 				continue;
 			}
 			// Adds 90 degrees so a seed with zero rotation flies up, e.g. z = 0 gives velocity (0,
 			// 1).
-			float rad = (seed2.eulerAngles.z + 90f) * Mathf.Deg2Rad;
-			seed2.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)) * shotSpeed;
+			float rad = (seed.eulerAngles.z + 90f) * Mathf.Deg2Rad;
+			seed.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)) * shotSpeed;
 		}
     }
 }

@@ -39,9 +39,9 @@ namespace Seltemex.JumpJetRex
 			nextShotTime = GameManager.Time + startDelay;
 			// Purple flowers use animation names with a "Purple" suffix; others use the bare
 			// names.
-			string arg = (randomRotation ? "Purple" : string.Empty);
-			idleAnim = $"FlowerIdle{arg}";
-			shootAnim = $"FlowerShoot{arg}";
+			string suffix = (randomRotation ? "Purple" : string.Empty);
+			idleAnim = $"FlowerIdle{suffix}";
+			shootAnim = $"FlowerShoot{suffix}";
 			if (animator)
 			{
 				animator.Play(idleAnim);

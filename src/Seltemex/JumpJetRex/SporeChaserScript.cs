@@ -184,7 +184,7 @@ namespace Seltemex.JumpJetRex
 
 			if (player)
 			{
-				Vector2 vector = Vector2.zero;
+				Vector2 knockback = Vector2.zero;
 
 				if (player.model.IsDashing || player.model.IsFlipping)
 				{
@@ -193,17 +193,17 @@ namespace Seltemex.JumpJetRex
 					if (player.model.IsFlipping && CurrentState == State.Stunned)
 						Die();
 					else
-						vector = new Vector2(player.IsFacingRight ? reflectVelocity : -reflectVelocity, 0);
+						knockback = new Vector2(player.IsFacingRight ? reflectVelocity : -reflectVelocity, 0);
 				}
 				else if (player.model.IsDropping)
-					vector = new Vector2(0, -reflectVelocity * 1.1f);
+					knockback = new Vector2(0, -reflectVelocity * 1.1f);
 				else if (player.model.IsRocketing)
-					vector = new Vector2(0, reflectVelocity * .85f);
+					knockback = new Vector2(0, reflectVelocity * .85f);
 
-				if (vector != Vector2.zero)
+				if (knockback != Vector2.zero)
 				{
 					player.model.ChangeState(PlayerStateType.Normal);
-					Stun(vector);
+					Stun(knockback);
 				}
 			}
 		}
