@@ -70,7 +70,7 @@ public class PvPTerritoriesBlockScript : GameBehavior {
     void OnBlockTriggered(Collider2D obj) {
 
         if(obj.CompareTag(GameTags.KillJets)) {
-            JetshotScript jet = (JetshotScript)obj.GetComponentInParent<JetshotScript>();
+            JetshotScript jet = obj.GetComponentInParent<JetshotScript>();
             jet.Explode(true, 1f,false);
             SetOwner(jet.owner);
 
