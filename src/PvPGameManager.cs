@@ -443,13 +443,13 @@ public class PvPGameManager : GameBehavior
 		if (mode == "Race")
 		{
 			// The race winner has the most points, with the lower total time breaking ties.
-			var cows = matchScores.Values
+			var ranked = matchScores.Values
 				.OrderByDescending(score => score.value)
 				.ThenBy(score => score.totalTime)
 				.Select(score => score.instance)
 				.ToList();
 			
-			return cows[0];
+			return ranked[0];
 		}
 
 		foreach (var entry in matchScores)
