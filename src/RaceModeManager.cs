@@ -135,15 +135,15 @@ public class RaceModeManager : GameBehavior {
             PlayerScript p = pair.Key;
             List<RingControlScript> rings = pair.Value;
 
-            int num = 0;
-            // num is the total number of collections across this player's ring copies, checked
+            int numCollected = 0;
+            // numCollected is the total number of collections across this player's ring copies, checked
             // against numRingsTotal by each door.
             for(int j = rings.Count - 1; j > -1; j--) {
-                num += rings[j].NumTimesCollected;
+                numCollected += rings[j].NumTimesCollected;
             }
 
             foreach(StarDoorScript door in doorsByPlayer[p]) {
-                door.SetRingCount(numRingsTotal, num);
+                door.SetRingCount(numRingsTotal, numCollected);
             }
         }
 
