@@ -125,13 +125,13 @@ namespace Seltemex.JumpJetRex
 			var pos = rendererTemplate.transform.position;
 			foreach (var entry in scores) {
 				var template = ghostToggle ? rendererTemplate : rendererTemplate_NoGhost;
-				var parent = NGUITools.AddChild(renderersContainer.gameObject, template.gameObject).transform;
-				parent.transform.position = pos;
-				parent.gameObject.SetActive(true);
+				var row = NGUITools.AddChild(renderersContainer.gameObject, template.gameObject).transform;
+				row.transform.position = pos;
+				row.gameObject.SetActive(true);
 
 				// GetComponentInParent also searches the object itself, so this finds the renderer
 				// on the new row's root.
-				var r = parent.GetComponentInParent<HighscoreItemRenderer>();
+				var r = row.GetComponentInParent<HighscoreItemRenderer>();
 				itemRenderers.Add(r);
 				var name = entry.rank + ". " + entry.displayName;
 				var score = entry.score.ToString();
